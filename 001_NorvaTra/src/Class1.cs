@@ -1,0 +1,9 @@
+namespace NorvaTra
+{
+    /// <summary>
+    /// Empty class with no members or behaviour of its own.
+    /// </summary>
+    public class Class1
+    {
+    }
+}

@@ -1,0 +1,209 @@
+using Acr.UserDialogs;
+using NorvaTra.Utility;
+using LorreNor.ViewModel;
+using System;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.BaiduMaps;
+using Xamarin.Forms.Xaml;
+
+namespace LorreNor.View.Tank
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TankInfoView : ContentPage
+    {
+        private TankInfoViewModel vm;
+        private int curTankId;
+        bool isModalMode;
+        bool ShowMapLocation = false;
+
+        /// <summary>
+        /// The navigation bar colors are changed on the app's main page before the page is built.
+        /// This cast assumes MainPage is a NavigationPage.
+        /// </summary>
+        public TankInfoView(int tankId, bool modalMode = false)
+        {
+            ((NavigationPage)Xamarin.Forms.Application.Current.MainPage).BarBackgroundColor = Color.FromHex("#0251c0");
+            ((NavigationPage)Xamarin.Forms.Application.Current.MainPage).BarTextColor = Color.White;
+
+            InitializeComponent();
+
+            curTankId = tankId;
+            layoutLLJTitle.IsVisible = false;
+            layoutLLJContent.IsVisible = false;
+
+            vm = new TankInfoViewModel(tankId);
+            vm.initLineChart();
+
+            isModalMode = modalMode;
+            // A height of 0 as well as hiding keeps the title bar from taking up any space in the
+            // layout.
+            if (isModalMode)
+            {
+                layoutModelTitleBar.IsVisible = true;
+                layoutModelTitleBar.HeightRequest = 40;
+            }
+            else
+            {
+                layoutModelTitleBar.IsVisible = false;
+                layoutModelTitleBar.HeightRequest = 0;
+            }
+
+            // Loading runs off the UI thread so the constructor returns at once. Only the
+            // marshalled block below may touch controls or set BindingContext, so bindings see the
+            // data only after RefreshData has finished.
+            Task.Run(async () =>
+            {
+                UserDialogs.Instance.ShowLoading(App.ResLoader["app_tankview_quering"].Value);
+                System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
+                sw.Start();
+                await vm.RefreshData(curTankId);
+                sw.Stop();
+
+                System.Diagnostics.Trace.WriteLine($"Load tank detail cost: {sw.ElapsedMilliseconds}ms");
+                //Use a small delay here because let UI have some time to refresh
+                await Task.Delay(1);
+                // BindingContext is assigned after the dialog is hidden, so the page shows nothing
+                // bound until data has arrived.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    UserDialogs.Instance.HideLoading();
+                    BindingContext = vm;
+                    //Execute the first time map loaded method manually.
+                    if (!ShowMapLocation)
+                        MapLoaded(null, null);
+                });
+            });
+        }
+
+        protected override void OnAppearing()
+        {
+            GlobalHelperEx.AddOperation($"TankInfoView::OnAppearing(), tankId:{curTankId}");
+
+            base.OnAppearing();
+
+            // The chart URL is rebuilt on each appearance, so a changed token or language is
+            // picked up when the page returns.
+            webChart.Source = $"{GlobalContent.webUri}/ZGGL/StatusChart?userToken={GlobalContent.Current.Token}&tankId={curTankId}&lang={App.ResLoader.GetCultureInfo().Name}";
+            // A new handler is added on every OnAppearing, so a page shown several times runs the
+            // resize several times per size change. The width follows the page and the height
+            // stays fixed at 200.
+            this.SizeChanged += (sender, e) =>
+            {
+                webChart.WidthRequest = this.Width;
+                webChart.HeightRequest = 200;
+            };
+        }
+
+        public void SetModalMode()
+        {
+            isModalMode = true;
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+        }
+
+        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            Navigation.PopModalAsync();
+        }
+
+        private void ShowLocation()
+        {
+        }
+
+        private void btnLocate_Clicked(object sender, EventArgs e)
+        {
+            // show minimap
+            if (layoutForMiniMap.HeightRequest == 0)
+            {
+                layoutForMiniMap.IsVisible = true;
+                layoutForMiniMap.HeightRequest = 150;
+                btnLocate.Text = App.ResLoader["app_tankview_hidelocation"].Value;
+
+                // make this tank at map center
+                // parse the tank's GPS location
+                double lat = 0;
+                double lng = 0;
+                double alt = 0;
+                // Unlike the pin, this centers on the parsed values as they stand, without the
+                // bd2gcj conversion. On a failed parse the center is left where it was.
+                bool isSuccess = Earth.GetLngLatFromString(vm.GPSLocation, ref lat, ref lng, ref alt);
+                if (isSuccess)
+                {
+                    mapView.Center = new Coordinate(lng, lat);
+                }
+            }
+            else
+            {
+                layoutForMiniMap.IsVisible = false;
+                layoutForMiniMap.HeightRequest = 0;
+                btnLocate.Text = App.ResLoader["app_tankview_showlocation"].Value;
+            }
+        }
+
+        void Map_StatusChanged(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Method executed when map has been loaded.
+        /// </summary>
+        /// <param name="sender">sender.</param>
+        /// <param name="e">event parameters.</param>
+        void MapLoaded(object sender, EventArgs e)
+        {
+            // Runs once from the constructor after data loads; if no GPS string is set, no pin is
+            // added and the map keeps its default view.
+            if (string.IsNullOrEmpty(vm.GPSLocation))
+                return;
+
+            // parse the tank's GPS location
+            double lat2 = 0;
+            double lng2 = 0;
+            double alt2 = 0;
+            bool isSuccess2 = Earth.GetLngLatFromString(vm.GPSLocation, ref lat2, ref lng2, ref alt2);
+            if (isSuccess2)
+            {
+                ShowMapLocation = true;
+            }
+
+            var normalImageAddress = "LorreNor.Images.MapResource.btn_guanxiang_normal@2x.png";
+            var selectedImageAddress = "LorreNor.Images.MapResource.btn_guanxiang_pressed@2x.png";
+
+            // The pin and the center both use the converted pair, in the order longitude then
+            // latitude, matching the Coordinate arguments below. If parsing failed, the zeros from
+            // above are converted and the pin is still added, but the center is left alone.
+            double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lng2, lat2);
+
+            // set map center before adding the pin on iOS only because Android will crash
+            if (Device.RuntimePlatform == Device.iOS && ShowMapLocation)
+                mapView.Center = new Coordinate(gcj[0], gcj[1]);
+
+            // add marker pin to indicate center position
+            mapView.Pins.Add(new Pin()
+            {
+                Title = vm.TankName,
+                Coordinate = new Coordinate(gcj[0], gcj[1]),
+                Animate = false,
+                Draggable = false,
+                Enabled3D = false,
+                NormalImage = normalImageAddress,
+                SelectedImage = selectedImageAddress,
+                ResourceAssembly = typeof(PageTabMapView).GetTypeInfo().Assembly,
+                Anchor = new Tuple<float, float>(.5f, .5f)
+            });
+
+            // enable some controls
+            mapView.ShowZoomControl = true;
+            mapView.ZoomLevel = 10;
+
+            // set map center after adding the pin on Android only because Android will crash otherwise
+            if (Device.RuntimePlatform == Device.Android && ShowMapLocation)
+                mapView.Center = new Coordinate(gcj[0], gcj[1]);
+        }
+    }
+}
