@@ -80,10 +80,10 @@ namespace NorvaTra
             // The middle band is linear in depth and runs through the straight shell of height L.
             if (temp1 >= 0.25 && temp1 < (0.25 + temp2))
                 return Math.PI / 4 * Math.Pow(D, 3.0) * (temp1 - 1.0 / 12);
-            // The upper band covers the last quarter-diameter above the shell.
-            if (temp1 >= (0.25 + temp2) && temp1 < (0.5 + temp2))
+            // The upper band covers the last quarter-diameter above the shell, up to the full depth.
+            if (temp1 >= (0.25 + temp2) && temp1 <= (0.5 + temp2))
                 return Math.PI / 4 * Math.Pow(D, 3.0) * (temp2 + 1.0 / 6 + 4.0 * (temp1 - temp2 - 0.25) * (0.25 - Math.Pow(4.0 / 3 * (temp1 - temp2 - 0.25), 2)));
-            // Negative depth, or depth at or past L/D+0.5 diameters, returns 0.
+            // Negative depth, or depth past L/D+0.5 diameters, returns 0.
             return 0.0;
         }
         /// <summary>

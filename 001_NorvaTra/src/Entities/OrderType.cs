@@ -13,6 +13,14 @@ namespace NorvaTra.Entities
         /// 100 is set apart from the physical models 0 to 6.
         /// </summary>
         VirtualBox = 100, // 虚拟罐箱
+        // Names the dashboard reads, for the kinds above
+        Fixed = Vertical,
+        Portable = Horizontal,
+        Semitrailer = Spherical,
+        FixIntelligent = VerticalWithFlatBottom,
+        TankBox = ISOTankBox,
+        CarBoxOnly = TankForCar,
+        Virtual = VirtualBox,
     }
     public enum LiquidLevel
     {

@@ -51,8 +51,8 @@ namespace NorvaTra.Query
             if (idx > 0)
             {
                 var orderedQuery = query as IOrderedQueryable<TEntity>;
-                // Any value other than Ascend sorts descending.
-                if (orderItem.Order == OrderType.Ascend)
+                // Any value other than Asc sorts descending.
+                if (orderItem.Order == OrderType.Asc)
                 {
                     orderedQuery = itemFunc.ThenBy(orderedQuery);
                 }
@@ -65,7 +65,7 @@ namespace NorvaTra.Query
             else
             {
                 IQueryable<TEntity> orderQuery = query;
-                if (orderItem.Order == OrderType.Ascend)
+                if (orderItem.Order == OrderType.Asc)
                 {
                     orderQuery= itemFunc.OrderBy(orderQuery);
                 }
