@@ -97,7 +97,7 @@ namespace Plugin.XControlLib
         public void SetAddress(string url)
         {
             this._url = url;//设置原始URL
-            if (_url.IndexOf("http://") == 0)//如果设置的URL包含http://，则使用原始URL
+            if (_url.IndexOf("http://") == 0 || _url.IndexOf("https://") == 0)//如果设置的URL包含http://或https://，则使用原始URL
             {
                 Address = _url;
                 return;
@@ -133,15 +133,13 @@ namespace Plugin.XControlLib
 
         public async Task<string> Get()
         {
-            // uri is set once, outside the loop, and the query string is appended to it on every
-            // pass, so a retry after a token renewal sends the query string twice.
-            string uri = Address;
-
             int nRetryCount = 0;
             Stopwatch sw;
             string response_str = null;
             while (true)
             {
+                // Built again on every pass, so a retry after a token renewal sends the new token.
+                string uri = Address;
                 if (QueryString != null)
                 {
                     // The query is built on Address, then only the part from "?" onward is

@@ -1,0 +1,112 @@
+// Stand-in for Android (no Android SDK can be had here): the part of the system that starts an
+// app. It creates the class marked [Application] and calls OnCreate, then starts the activity
+// marked MainLauncher, and keeps the started activities with the top one last.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+
+namespace Android.StandIn
+{
+    public static class AndroidSystem
+    {
+        static readonly List<Activity> activities = new List<Activity>();
+
+        public static Application Application { get; private set; }
+
+        public static Type LauncherActivity { get; private set; }
+
+        /// <summary>The started activities that are not finished, the one in front last.</summary>
+        public static IList<Activity> Activities
+        {
+            get
+            {
+                lock (activities)
+                {
+                    return activities.ToList();
+                }
+            }
+        }
+
+        public static Activity TopActivity => Activities.LastOrDefault();
+
+        /// <summary>Starts the app in the given assembly; runs on the main looper's thread.</summary>
+        public static void Launch(Assembly app)
+        {
+            lock (activities)
+            {
+                activities.Clear();
+            }
+            var types = app.GetTypes();
+            var appType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false) && typeof(Application).IsAssignableFrom(t));
+            Application = appType == null
+                ? new Application()
+                : (Application)Activator.CreateInstance(appType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                    new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer }, null);
+            Application.Context = Application;
+            Application.OnCreate();
+
+            LauncherActivity = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            if (LauncherActivity == null)
+                throw new InvalidOperationException("The app has no activity marked MainLauncher");
+            StartActivity(new Intent(Application, LauncherActivity) { Action = Intent.ActionMain });
+        }
+
+        internal static void StartActivity(Intent intent)
+        {
+            if (intent.Action == Intent.ActionView && intent.Data != null)
+            {
+                Screen.Update(() => Screen.OpenedUris.Add(intent.Data.ToString()));
+                return;
+            }
+            var type = intent.Component;
+            if (type == null)
+                return;
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                var attr = type.GetCustomAttribute<ActivityAttribute>();
+                Activity existing;
+                lock (activities)
+                {
+                    existing = activities.LastOrDefault(a => a.GetType() == type);
+                }
+                bool reuse = existing != null && (attr?.LaunchMode == LaunchMode.SingleInstance || attr?.LaunchMode == LaunchMode.SingleTask
+                    || (intent.Flags & ActivityFlags.BroughtToFront) != 0);
+                if (reuse)
+                {
+                    lock (activities)
+                    {
+                        activities.Remove(existing);
+                        activities.Add(existing);
+                    }
+                    existing.PerformNewIntent(intent);
+                }
+                else
+                {
+                    var activity = (Activity)Activator.CreateInstance(type, true);
+                    if (attr != null)
+                        activity.RequestedOrientation = attr.ScreenOrientation;
+                    lock (activities)
+                    {
+                        activities.Add(activity);
+                    }
+                    activity.PerformCreate(null);
+                }
+                Screen.Update(() => { });
+            });
+        }
+
+        internal static void Finished(Activity activity)
+        {
+            lock (activities)
+            {
+                activities.Remove(activity);
+            }
+            Screen.Update(() => { });
+        }
+    }
+}
