@@ -4,11 +4,9 @@ using Newtonsoft.Json;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Plugin.XControlLib;
-using Plugin.XControlLib.Entities;
 using Plugin.XControlLib.Helper;
 using LorreNor.Interface;
 using LorreNor.Model;
-using LorreNor.Util;
 using LorreNor.View;
 using LorreNor.Resx;
 using LorreNor.ViewModel;
@@ -284,7 +282,7 @@ namespace LorreNor
         {
             // can find in AndroidManifest.xlm <manifest android:versionCode="25" android:versionName="1.0.20">
             string v = DependencyService.Get<IAppVersion>().GetVersion();
-            string b = DependencyService.Get<IAppVersion>().GetBuild();
+            int b = DependencyService.Get<IAppVersion>().GetBuild();
             if (!firstVersionCheck)
             {
                 Plugin.XControlLib.Helper.GlobalHelper.ShowToast(ResLoader["app_versionchk_checking"].Value);

@@ -2,8 +2,8 @@ namespace LorreNor
 {
     public class GlobalContent : AbstractContent
     {
-        public static string apiUri = "http://www.monitor-service.example:8085";
-        public static string webUri = "http://www.monitor-service.example:8086";
+        public static string apiUri = Plugin.Settings.CrossSettings.Current.GetValueOrDefault("ApiUri", "http://www.monitor-service.example:8085");
+        public static string webUri = Plugin.Settings.CrossSettings.Current.GetValueOrDefault("WebUri", "http://www.monitor-service.example:8086");
 
         public static string _apiUri = "http://www.monitor-service.example:8082";
         public static string _webUri = "http://www.monitor-service.example:80";

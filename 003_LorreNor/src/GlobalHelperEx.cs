@@ -1,7 +1,4 @@
-using NorvaTra.BackEnd;
-using NorvaTra.Downstream;
 using NorvaTra.Entities;
-using NorvaTra.Frontend;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;
@@ -121,9 +118,9 @@ namespace LorreNor
                         return App.ResLoader["app_public_liquidlevel_full_s"].Value;
                     case (int)LiquidLevel.Normal:
                         return App.ResLoader["app_public_liquidlevel_normal_s"].Value;
-                    case (int)LiquidLevel.Order:
+                    case (int)LiquidLevel.OrderLevel:
                         return App.ResLoader["app_public_liquidlevel_order_s"].Value;
-                    case (int)LiquidLevel.N_A:
+                    case (int)LiquidLevel.Unknown:
                         return "N/A";
                     case (int)LiquidLevel.Empty:
                         return App.ResLoader["app_public_liquidlevel_empty_s"].Value;

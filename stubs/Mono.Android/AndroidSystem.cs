@@ -3,6 +3,7 @@
 // marked MainLauncher, and keeps the started activities with the top one last.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -33,6 +34,20 @@ namespace Android.StandIn
         }
 
         public static Activity TopActivity => Activities.LastOrDefault();
+
+        /// <summary>
+        /// The app's own folder, /data/data/&lt;package&gt; on a phone: under $ANDROID_DATA, else under
+        /// ~/.android-data, so that what the app keeps outlives a restart.
+        /// </summary>
+        public static string AppDataDirectory
+        {
+            get
+            {
+                var root = Environment.GetEnvironmentVariable("ANDROID_DATA")
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".android-data");
+                return Path.Combine(root, "data", PackageManager.Current.Manifest.PackageName);
+            }
+        }
 
         /// <summary>Starts the app in the given assembly; runs on the main looper's thread.</summary>
         public static void Launch(Assembly app)

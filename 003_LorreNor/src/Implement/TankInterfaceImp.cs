@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using NorvaTra.Entities;
+using MovingObj = NorvaTra.Entities.MovingObj;
 using NorvaTra.Query;
 using RestSharp;
 using RestSharp.Deserializers;
@@ -102,7 +103,7 @@ namespace LorreNor.Implement
                 {
                     if (vm.tankModel != null)
                     {
-                        string str = vm.tankModel.typeID;
+                        string str = vm.tankModel.typeID.ToString();
                     }
                 }
                 return list;

@@ -51,8 +51,8 @@ namespace LorreNor.Implement
                 } 
 
                 string url = string.Format(
-                    "https://maps.googleapis.com/maps/api/geocode/json?latlng={0},{1}&key={2}",
-                    lat, lng, google_key);
+                    "{3}/maps/api/geocode/json?latlng={0},{1}&key={2}",
+                    lat, lng, google_key, App.AppSettings.GetValueOrDefault("GoogleApiUri", "https://maps.googleapis.com"));
                 AbstractContent.Current.restClient.NewInstance().SetAddress(url);
 
                 HttpClient httpClient = new HttpClient();
@@ -114,8 +114,8 @@ namespace LorreNor.Implement
                     int tmp_stime = tmp_from.DateTime2UnixTimestamp();
                     int tmp_etime = tmp_to.DateTime2UnixTimestamp();
 
-                    string url = string.Format("https://api.map.baidu.com/trace/v2/track/gethistory?ak={0}&service_id={1}&page_index={2}&page_size={3}&start_time={4}&end_time={5}&entity_name={6}&is_processed=0",
-                        ak, service_id, page_index, page_size, tmp_stime, tmp_etime, entity_name);
+                    string url = string.Format("{7}/trace/v2/track/gethistory?ak={0}&service_id={1}&page_index={2}&page_size={3}&start_time={4}&end_time={5}&entity_name={6}&is_processed=0",
+                        ak, service_id, page_index, page_size, tmp_stime, tmp_etime, entity_name, App.AppSettings.GetValueOrDefault("BaiduApiUri", "https://api.map.baidu.com"));
 
                     IRestClient restClient = AbstractContent.Current.restClient.NewInstance();
                     restClient.SetAddress(url);

@@ -1,7 +1,6 @@
 using NorvaTra.Query;
 using NorvaTra.Entities;
 using LorreNor.Interface;
-using LorreNor.Model.Http;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using Plugin.XControlLib.Interface;
 using Acr.UserDialogs;
 using LorreNor.Model;
 using Xamarin.Forms;
-using static NorvaTra.Entities.T_AlarmFullInfo;
 
 namespace LorreNor.Implement
 {

@@ -17,7 +17,6 @@ using Adapt.PresentationSamples.Standard.Model;
 using LorreNor.Model;
 using Plugin.Settings;
 using System.IO;
-using LorreNor.Lang;
 
 namespace LorreNor.View
 {

@@ -231,7 +231,7 @@ namespace LorreNor.View
             // and OK then does nothing.
             foreach (var option in Options)
             {
-                var rb = new RadioButton()
+                var rb = new Plugin.InputKit.Shared.Controls.RadioButton()
                 {
                     Text= option.Value,
                     Value = option.Key,

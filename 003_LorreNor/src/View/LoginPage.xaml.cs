@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LorreNor.Resx;
-using LorreNor.Data;
 using LorreNor.ViewModel;
 
 namespace LorreNor.View

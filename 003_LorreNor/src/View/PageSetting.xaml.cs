@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using LorreNor.ViewModel;
 using System.Globalization;
 using static LorreNor.Resx.ResourceLoader;
-using Plugin.XControlLib.Extension;
 
 namespace LorreNor.View
 {

@@ -66,13 +66,13 @@ namespace LorreNor.View
 					}
 				});
 			};
-			// Polls every 500 ms on a background thread until login reaches INITTED, then asks for
-			// the UI refresh exactly once. It never stops if login stays below INITTED.
+			// Polls every 500 ms on a background thread until login reaches IndexReportLoaded, then asks for
+			// the UI refresh exactly once. It never stops if login stays below IndexReportLoaded.
 			Task.Run(() =>
 			{
 				while (true)
 				{
-					if (App.loginState >= LoginState.INITTED)
+					if (App.loginState >= LoginState.IndexReportLoaded)
 					{
 						App.UpdateHomeUIModelAction?.Invoke();
 						break;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using LorreNor.Resx;
 
 using NorvaTra.Entities;
-using NorvaTra.Interfaces;
 
 using Acr.UserDialogs;
 
@@ -308,7 +307,7 @@ namespace LorreNor.View
                 isBusy = true;
                 try
                 {
-                    var v = new Tank.TankInfoView(_curSelectedTank.id,isListOp:true);
+                    var v = new Tank.TankInfoView(_curSelectedTank.id,modalMode:true);
                     await Navigation.PushModalAsync(v);
                 }
                 finally
@@ -611,7 +610,7 @@ namespace LorreNor.View
             // point at the pin's index.
             var pin = new Pin
             {
-                Title = (string)coord,
+                Title = coord.ToString(),
                 Coordinate = coord,
                 Animate = true,
                 Draggable = true,
@@ -658,7 +657,7 @@ namespace LorreNor.View
         }
         void SearchResultItem_CheckChanged(object sender, EventArgs e)
         {
-            var test = sender as CheckBox;
+            var test = sender as Plugin.InputKit.Shared.Controls.CheckBox;
             if (test != null)
             {
                 // Unchecking is ignored. If clearing another row's IsSelected also unchecks its

@@ -18,11 +18,6 @@ namespace LorreNor.ViewModel
     public class LoginViewModel : BaseViewModel
     {
 
-        /// <summary>
-        /// Starts with an empty handler so the setters can raise it without a null check.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged = (a, b) => { };
-
         public Action LoginSuccess; //登录成功回调
         public Action LoginFailed;//登录失败回调
         public Action<String> DisplayInvalidPrompt; //显示不合法的原因
@@ -34,7 +29,7 @@ namespace LorreNor.ViewModel
             set
             {
                 loginName = value;
-                PropertyChanged(this, new PropertyChangedEventArgs("LoginName"));
+                OnPropertyChanged("LoginName");
             }
             get { return loginName; }
         }
@@ -44,7 +39,7 @@ namespace LorreNor.ViewModel
             set
             {
                 password = value;
-                PropertyChanged(this, new PropertyChangedEventArgs("Password"));
+                OnPropertyChanged("Password");
             }
             get { return password; }
         }

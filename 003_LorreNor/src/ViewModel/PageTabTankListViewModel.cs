@@ -258,7 +258,7 @@ namespace LorreNor.ViewModel
                         double lat = 0, lng = 0;
                         if (GlobalHelperEx.ParseGpsLocation(tk.gpsLocation, ref lng, ref lat))
                         {
-                            GeoPoint point = new GeoPoint() { lat = lat, lng = lng };
+                            NorvaTra.Utility.GeoPoint point = new NorvaTra.Utility.GeoPoint() { lat = lat, lng = lng };
                             var inChina = Earth.IsInsideChina(point);
                             if (!inChina)
                             {

@@ -1,6 +1,5 @@
 using NorvaTra.Entities;
 using NorvaTra.Query;
-using LorreNor.Service;
 using System;
 using Xamarin.Forms;
 
@@ -29,12 +28,10 @@ namespace LorreNor.ViewModel
 						return App.ResLoader["app_public_liquidlevel_full_s"].Value;
 					case LiquidLevel.Normal:
 						return App.ResLoader["app_public_liquidlevel_normal_s"].Value;
-					case LiquidLevel.Order:
+					case LiquidLevel.OrderLevel:
 						return App.ResLoader["app_public_liquidlevel_order_s"].Value;
 					case LiquidLevel.Unknown:
 						return "N/A";
-					case LiquidLevel.Warning:
-						return App.ResLoader["app_public_liquidlevel_critical_s"].Value;
 				}
 			}
 			catch (Exception ex)

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorreNor.ViewModel.Home;
 using LorreNor.ViewModel.Report;
 
 namespace LorreNor.View.Report

@@ -17,6 +17,9 @@ namespace LorreNor.View.Tank
         private int curTankId;
         bool isModalMode;
         bool ShowMapLocation = false;
+        // The tank's running data is refreshed this often (ms) while the page is shown.
+        int doAjaxTimeOut = 30000;
+        bool doAjaxRunning = false;
 
         /// <summary>
         /// The navigation bar colors are changed on the app's main page before the page is built.
@@ -94,6 +97,89 @@ namespace LorreNor.View.Tank
                 webChart.WidthRequest = this.Width;
                 webChart.HeightRequest = 200;
             };
+
+            // Start the loop only when it is not already running, so repeated appearances never
+            // stack a second poll chain.
+            if (doAjaxRunning == false)
+            {
+                doAjax();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            // Clearing the flag stops the loop; a poll in progress still finishes its delay,
+            // then sees the flag and does not reschedule.
+            doAjaxRunning = false;
+        }
+
+        //doAjax
+        void doAjax()
+        {
+            doAjaxRunning = true;
+
+            Device.BeginInvokeOnMainThread(async () => {
+                try
+                {
+                    await vm.RefreshData(curTankId);
+                    MapLnglat(chgMapLnglat());
+                }
+                catch (System.Exception someErr)
+                {
+                    string xx = string.Concat("异地车辆信息:出现通讯错误: ", someErr.Message.ToString());
+                    Console.WriteLine(xx);
+                    // A failed poll clears the flag, so polling stops until the page appears
+                    // again.
+                    doAjaxRunning = false;
+                }
+
+                // Wait before the next poll; doAjax calls itself here, so the loop continues only
+                // through this step.
+                await System.Threading.Tasks.Task.Delay(doAjaxTimeOut);
+
+                //这个要在正常时候调用,异常的时候需要知名原因
+                if ((doAjaxRunning) && (doAjaxTimeOut != System.Threading.Timeout.Infinite))
+                {
+                    doAjax();
+                }
+            });
+        }
+
+        void MapLnglat(Tuple<double, double> coord)
+        {
+            if (coord == null)
+                return;
+            // Each call resets the mini-map: zoom 20, centered on coord, with the pins cleared
+            // before the single marker is added.
+            mapView.Pins.Clear();
+            mapView.Pins.Add(new Pin()
+            {
+                Title = vm.TankName,
+                Coordinate = new Coordinate(coord.Item1, coord.Item2),
+                NormalImage = "LorreNor.Images.MapResource.btn_guanxiang_normal@2x.png",
+                SelectedImage = "LorreNor.Images.MapResource.btn_guanxiang_pressed@2x.png",
+                ResourceAssembly = typeof(PageTabMapView).GetTypeInfo().Assembly,
+                Anchor = new Tuple<float, float>(.5f, .5f)
+            });
+            mapView.ZoomLevel = 20;
+            mapView.Center = new Coordinate(coord.Item1, coord.Item2);
+        }
+
+        /// <summary>
+        /// The tank's place as latitude then longitude, converted like the pin of MapLoaded, or
+        /// null when its GPS text does not parse.
+        /// </summary>
+        Tuple<double, double> chgMapLnglat()
+        {
+            double lng = 0;
+            double lat = 0;
+            double speed = 0;
+            if (!Earth.GetLngLatFromString(vm.GPSLocation, ref lng, ref lat, ref speed))
+                return null;
+            double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lat, lng);
+            return new Tuple<double, double>(gcj[0], gcj[1]);
         }
 
         public void SetModalMode()

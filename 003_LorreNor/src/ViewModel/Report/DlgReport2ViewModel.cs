@@ -1,6 +1,5 @@
 using NorvaTra.Entities;
 using Plugin.XControlLib;
-using LorreNor.Service;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

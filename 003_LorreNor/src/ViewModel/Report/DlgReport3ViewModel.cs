@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using LorreNor.Service;
 
 namespace LorreNor.ViewModel.Report
 {
