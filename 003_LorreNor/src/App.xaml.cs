@@ -101,6 +101,9 @@ namespace LorreNor
             {
                 ResLoader.SetCultureInfo(new CultureInfo(langName));
             }
+            // Set before the task starts, so that App() waits for the sign-in with the saved password.
+            if (loginState != LoginState.LoginOk && !String.IsNullOrEmpty(AppSettings.GetValueOrDefault("Password", string.Empty)))
+                loginState = LoginState.BackgroundLogining;
               
             Task.Run(async () =>
             {

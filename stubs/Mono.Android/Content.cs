@@ -1,6 +1,7 @@
 // Stand-in for Android (no Android SDK can be had here): android.content and its PM and Res
 // packages. The package manager reads the app's AndroidManifest.xml beside the program.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -127,6 +128,19 @@ namespace Android.Content
         public string Package { get; private set; }
 
         public ActivityFlags Flags { get; private set; }
+
+        readonly Dictionary<string, string> extras = new Dictionary<string, string>();
+
+        public Intent PutExtra(string name, string value)
+        {
+            extras[name] = value;
+            return this;
+        }
+
+        public string GetStringExtra(string name)
+        {
+            return extras.TryGetValue(name, out var value) ? value : null;
+        }
 
         public Intent SetPackage(string packageName)
         {

@@ -34,6 +34,13 @@ namespace Android.OS
             Thread = Thread.CurrentThread;
         }
 
+        public MessageQueue Queue { get; } = new MessageQueue();
+
+        public static MessageQueue MyQueue()
+        {
+            return mine?.Queue;
+        }
+
         public static Looper MainLooper { get; private set; }
 
         public Thread Thread { get; }
@@ -58,10 +65,12 @@ namespace Android.OS
             SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(mine));
         }
 
-        /// <summary>Runs the messages of this thread's looper until Quit.</summary>
+        /// <summary>Runs the messages of this thread's looper until Quit; the idle handlers run each time the queue empties.</summary>
         public static void Loop()
         {
-            foreach (var message in mine.queue.GetConsumingEnumerable())
+            var me = mine;
+            me.Queue.RunIdleHandlers();
+            foreach (var message in me.queue.GetConsumingEnumerable())
             {
                 try
                 {
@@ -71,6 +80,8 @@ namespace Android.OS
                 {
                     Console.WriteLine("Uncaught exception on the main thread: " + ex);
                 }
+                if (me.queue.Count == 0)
+                    me.Queue.RunIdleHandlers();
             }
         }
 
@@ -91,6 +102,57 @@ namespace Android.OS
             catch (InvalidOperationException)
             {
                 return false;
+            }
+        }
+    }
+
+    public sealed class MessageQueue : Java.Lang.Object
+    {
+        readonly List<IIdleHandler> idleHandlers = new List<IIdleHandler>();
+
+        public interface IIdleHandler
+        {
+            /// <summary>Returns whether to stay registered.</summary>
+            bool QueueIdle();
+        }
+
+        public void AddIdleHandler(IIdleHandler handler)
+        {
+            lock (idleHandlers)
+            {
+                idleHandlers.Add(handler);
+            }
+        }
+
+        public void RemoveIdleHandler(IIdleHandler handler)
+        {
+            lock (idleHandlers)
+            {
+                idleHandlers.Remove(handler);
+            }
+        }
+
+        internal void RunIdleHandlers()
+        {
+            IIdleHandler[] handlers;
+            lock (idleHandlers)
+            {
+                handlers = idleHandlers.ToArray();
+            }
+            foreach (var handler in handlers)
+            {
+                bool keep;
+                try
+                {
+                    keep = handler.QueueIdle();
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("Uncaught exception in an idle handler: " + ex);
+                    keep = true;
+                }
+                if (!keep)
+                    RemoveIdleHandler(handler);
             }
         }
     }

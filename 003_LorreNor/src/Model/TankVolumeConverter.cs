@@ -41,7 +41,8 @@ namespace LorreNor.Model
         }
 
         /// <summary>
-        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as a float.
+        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as a float. The
+        /// value may come back as an int, since the bound properties are ints.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -53,9 +54,9 @@ namespace LorreNor.Model
             switch (cur_unit)
             {
                 case "m3":
-                    return (long) value * 1000;
+                    return System.Convert.ToInt64(value) * 1000;
                 case "t":
-                    return (long) value * 1000 / lng_density;
+                    return System.Convert.ToInt64(value) * 1000 / lng_density;
                 default:
                     return 0;
             }

@@ -49,8 +49,6 @@ namespace LorreNor.View
                 btnLogin.IsEnabled = !locked;
             };
 
-            InitializeComponent();
-
             txtLoginName.Completed += (sender, e) => txtPassword.Focus();
             txtPassword.Completed += (sender, e) => vm.SubmitCommand.Execute(null);
 

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Plugin.XControlLib.UI.BorderlessDatePicker), typeof(Plugin.XControlLib.UI.Droid.BorderlessDatePickerRenderer))]
 namespace Plugin.XControlLib.UI.Droid
 {
     public class BorderlessDatePickerRenderer : DatePickerRenderer

@@ -13,6 +13,7 @@ using Android.Views.InputMethods;
 using System.ComponentModel;
 using Android.App;
 
+[assembly: ExportRenderer(typeof(Plugin.XControlLib.UI.MyEntry), typeof(Plugin.XControlLib.UI.Droid.MyEntryRenderer))]
 namespace Plugin.XControlLib.UI.Droid	
 {
 	/// <summary>

@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Renderscripts;
 using Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Plugin.XControlLib.UI.MyFrame), typeof(Plugin.XControlLib.UI.Droid.MyFrameRenderer))]
 namespace Plugin.XControlLib.UI.Droid	
 {
 	/// <summary>

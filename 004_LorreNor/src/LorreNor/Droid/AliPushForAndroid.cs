@@ -5,6 +5,7 @@ using Plugin.XControlLib.Helper;
 using LorreNor.Interface;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LorreNor.Droid.AliPushForAndroid))]
 namespace LorreNor.Droid
 {
     /// <summary>

@@ -24,7 +24,7 @@ namespace LorreNor.Droid
     /// and Orientation are handled here, so rotating does not recreate the activity and lose Forms
     /// state.
     /// </summary>
-    [Activity(Label = "@string/app_name", Icon = "@mipmap/ic_launcher", Theme = "@style/activity_extend_fullscreen", MainLauncher = false,
+    [Activity(Label = "@string/app_name", Icon = "@mipmap/ic_launcher", Theme = "@style/activity_extend_fullscreen", MainLauncher = true,
         ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation, LaunchMode = LaunchMode.SingleInstance,
         ScreenOrientation = ScreenOrientation.Portrait)]
     public class MainActivity : FormsAppCompatActivity
@@ -108,6 +108,9 @@ namespace LorreNor.Droid
             // it.
             base.OnCreate(savedInstanceState);
 
+            global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
+            new GlobalContent().Init();
+            App.loadFirst();
             LoadApplication(new App());
         }
 

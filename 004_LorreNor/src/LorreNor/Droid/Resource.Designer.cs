@@ -3,6 +3,22 @@
 namespace LorreNor.Droid {
 	public partial class Resource {
 		
+		public class Drawable {
+			
+			public const int FrameRenderValue = 2130837504;
+			
+			public const int RoundCornerEntry = 2130837505;
+			
+			public const int ic_notification = 2130837506;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
 		public class Id {
 			
 			public const int ALT = 2131361852;
@@ -982,6 +998,20 @@ namespace LorreNor.Droid {
 			}
 			
 			private String() {
+			}
+		}
+		
+		public class Style {
+			
+			public const int MainTheme = 2131296256;
+			
+			public const int activity_extend_fullscreen = 2131296257;
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
 			}
 		}
 	}

@@ -6,6 +6,7 @@ using Android.Widget;
 using DLToolkit.Forms.Controls;
 using Java.Lang;
 using Java.Util;
+using LorreNor.Droid.Renderer;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -1,6 +1,7 @@
 using Plugin.XControlLib.Interface;
 using LorreNor.Droid;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Plugin.XControlLib.Droid.Implement.OrientationService))]
 namespace Plugin.XControlLib.Droid.Implement
 {
     /// <summary>
