@@ -104,6 +104,8 @@ namespace Xamarin.Forms.Platform.Android
                 p.SendDisappearing();
             foreach (var p in come)
             {
+                // A page on screen has its platform, so its alerts show at once.
+                p.IsPlatformEnabled = true;
                 p.SendAppearing();
                 Render(p);
             }

@@ -5,6 +5,7 @@ using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using Plugin.Settings;
 using LorreNor.Server;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -100,6 +101,43 @@ namespace LorreNor.Tests
             Assert.True(Phone.WaitUntil(() => AndroidDevice.Phone.ShownPages().LastOrDefault() is T), $"{typeof(T).Name} is not shown; {Page?.GetType().Name} is");
             return (T)Page;
         }
+
+        /// <summary>Starts the program and signs in on its login page, then waits for the home tab's data.</summary>
+        public static AppRun SignedIn(ServerFixture server, string name, string password, params (string key, string value)[] settings)
+        {
+            var run = Start(server, settings);
+            run.SignIn(name, password);
+            run.WaitForPage<LorreNor.View.PageTabHome>();
+            Assert.True(run.Phone.WaitUntil(() => App.loginState == LoginState.IndexReportLoaded && App.arrayTankManageUserClasses != null));
+            return run;
+        }
+
+        /// <summary>Types the name and password into the login page and taps its button.</summary>
+        public void SignIn(string name, string password)
+        {
+            var page = WaitForPage<LorreNor.View.LoginPage>();
+            Phone.Run(() =>
+            {
+                page.FindByName<Xamarin.Forms.Entry>("txtLoginName").Text = name;
+                page.FindByName<Xamarin.Forms.Entry>("txtPassword").Text = password;
+                page.FindByName<Xamarin.Forms.Button>("btnLogin").SendClicked();
+            });
+        }
+
+        /// <summary>The dialog on top of the screen, once one shows.</summary>
+        public Android.App.Dialog WaitForDialog()
+        {
+            Assert.True(Phone.WaitUntil(() => Android.StandIn.Screen.Dialogs.Any(d => !(d is Android.App.ProgressDialog))), "no dialog shows");
+            return Phone.Run(() => Android.StandIn.Screen.Dialogs.Last(d => !(d is Android.App.ProgressDialog)));
+        }
+
+        /// <summary>Waits for a toast with the text.</summary>
+        public void WaitForToast(string text)
+        {
+            Assert.True(Phone.WaitUntil(() => Android.StandIn.Screen.Toasts.Contains(text)), $"no toast \"{text}\"; toasts: {string.Join(" / ", Android.StandIn.Screen.Toasts)}");
+        }
+
+        public static string Text(string key) => App.ResLoader[key].Value;
 
         public void Dispose()
         {

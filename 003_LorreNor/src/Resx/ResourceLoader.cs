@@ -39,7 +39,8 @@ namespace LorreNor.Resx
         public void SetCultureInfo(System.Globalization.CultureInfo cultureInfo)
         {
             this.cultureInfo = cultureInfo;
-            foreach (var resource in this.resources)
+            // A copy is walked, because the bindings that re-read their text add entries.
+            foreach (var resource in this.resources.ToArray())
             {
                 resource.Value = manager.GetString(resource.Key, cultureInfo);
             }

@@ -20,6 +20,7 @@ namespace LorreNor.View.Report
 
             vm = new DlgReport1ViewModel();
             BindingContext = vm;
+            ReportFilterDialogs.Attach(mainLayout, tagNodes, tagLiquidMedium, tagAddresses, vm.NodeTagFilter, vm.LiquidMediumTagFilter, vm.AddressTagFilter);
 
             // Sets the grid theme globally, so every grid created after this page also uses the
             // light theme.

@@ -19,6 +19,7 @@ namespace LorreNor.View.Report
 
             this.vm = new DlgReport2ViewModel();
             this.BindingContext = vm;
+            ReportFilterDialogs.Attach(mainLayout, tagNodes, tagLiquidMedium, tagAddresses, vm.NodeTagFilter, vm.LiquidMediumTagFilter, vm.AddressTagFilter);
 
             // This sets the grid theme globally, not just for this page.
             ThemeManager.ThemeName = "Light";

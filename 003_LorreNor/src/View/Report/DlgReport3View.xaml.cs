@@ -21,6 +21,7 @@ namespace LorreNor.View.Report
             DevExpress.Mobile.DataGrid.Theme.ThemeManager.ThemeName = "Light";
             vm = new DlgReport3ViewModel(); ;
             BindingContext = vm;
+            ReportFilterDialogs.Attach(mainLayout, tagNodes, tagLiquidMedium, tagAddresses, vm.NodeTagFilter, vm.LiquidMediumTagFilter, vm.AddressTagFilter);
 
             vm.InitColumnsAction += (begin, end) =>
             {

@@ -64,6 +64,7 @@ namespace LorreNor.ViewModel.Report
             _items = new List<Report1Item>();
             _addressTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
             _liquidMediumTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
+            _nodeTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
 
             // The command starts an async void handler, so it returns before loading finishes.
             RefreshCommand = new Xamarin.Forms.Command(_RefreshData);
@@ -80,12 +81,12 @@ namespace LorreNor.ViewModel.Report
         {
             IsRefreshing = true;
             _items.Clear();
-            // The first address tag's UUID replaces the user's class ID. It must be numeric, or
+            // The first class tag's UUID replaces the user's class ID. It must be numeric, or
             // Int32.Parse throws.
             int teamName = GlobalContent.Current.CurrentUser.UserClassID;
-            if (_addressTagFilter.Count > 0)
+            if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_addressTagFilter[0].UUID);
+                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 is sent when no medium tag is chosen.
             int liquidMedium = -1;

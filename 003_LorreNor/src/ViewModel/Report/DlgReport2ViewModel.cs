@@ -54,6 +54,7 @@ namespace LorreNor.ViewModel.Report
             _items = new List<Report2Item>();
             _addressTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
             _liquidMediumTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
+            _nodeTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
 
             // The async void handler means the command returns before the query completes.
             RefreshCommand = new Xamarin.Forms.Command(_RefreshData);
@@ -70,12 +71,12 @@ namespace LorreNor.ViewModel.Report
         {
             IsRefreshing = true;
             _items.Clear();
-            // The user's class ID is replaced by the first address tag's UUID, which must parse as
-            // an integer.
+            // The first class tag's UUID replaces the user's class ID. It must be numeric, or
+            // Int32.Parse throws.
             int teamName = GlobalContent.Current.CurrentUser.UserClassID;
-            if (_addressTagFilter.Count > 0)
+            if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_addressTagFilter[0].UUID);
+                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 stands for no medium filter.
             int liquidMedium = -1;

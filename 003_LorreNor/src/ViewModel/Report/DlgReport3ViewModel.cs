@@ -78,6 +78,7 @@ namespace LorreNor.ViewModel.Report
             _items = new List<Report3Item>();
             _addressTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
             _liquidMediumTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
+            _nodeTagFilter = new BindingList<Plugin.XControlLib.UI.TagItem>();
 
             // The handler is async void, so the command returns before loading ends.
             RefreshCommand = new Xamarin.Forms.Command(_RefreshData);
@@ -106,12 +107,12 @@ namespace LorreNor.ViewModel.Report
                 InitColumnsAction(_occurDateBegin,_occurDateEnd);
             }
            
-            // The first address tag's UUID overrides the user's class ID and must be numeric, or
+            // The first class tag's UUID replaces the user's class ID. It must be numeric, or
             // Int32.Parse throws.
             int teamName = GlobalContent.Current.CurrentUser.UserClassID;
-            if (_addressTagFilter.Count > 0)
+            if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_addressTagFilter[0].UUID);
+                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 means no medium filter.
             int liquidMedium = -1;
