@@ -197,14 +197,20 @@ namespace LorreNor.ViewModel
                 OnPropertyChanged(nameof(CurrentUsageString));
                 if (lineUsed != null)
                 {
-                    lineUsed.Points.Clear();
-                    foreach (var day in DailyData.OrderBy(d => d.OccurDate))
+                    var points = new List<DataPoint>();
+                    foreach (var day in dailyResp.result.OrderBy(d => d.OccurDate))
                     {
                         DateTime date;
                         if (day.VolumeUsed != null && DateTime.TryParseExact(day.OccurDate.ToString(), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out date))
                         {
-                            lineUsed.Points.Add(new DataPoint(DateTimeAxis.ToDouble(date), day.VolumeUsed.Value / 1000.0));
+                            points.Add(new DataPoint(DateTimeAxis.ToDouble(date), day.VolumeUsed.Value / 1000.0));
                         }
+                    }
+                    // The page's own refresh and its first load may run at once.
+                    lock (lineUsed)
+                    {
+                        lineUsed.Points.Clear();
+                        lineUsed.Points.AddRange(points);
                     }
                     LineChartModel.InvalidatePlot(true);
                 }
