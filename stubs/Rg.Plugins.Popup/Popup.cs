@@ -46,6 +46,12 @@ namespace Rg.Plugins.Popup.Pages
     public class PopupPage : ContentPage
     {
         public IPopupAnimation Animation { get; set; } = new ScaleAnimation();
+
+        /// <summary>Unless a popup handles the back key itself, the key closes it.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
     }
 }
 

@@ -89,6 +89,8 @@ namespace LorreNor.Tests
             App.ShowUpdateMessageAction = null;
             App.IsLoggedIn = false;
             typeof(App).GetField("firstVersionCheck", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            foreach (var popup in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack)
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(popup);
             GlobalContent.apiUri = CrossSettings.Current.GetValueOrDefault("ApiUri", "");
             GlobalContent.webUri = CrossSettings.Current.GetValueOrDefault("WebUri", "");
         }
