@@ -71,12 +71,7 @@ namespace Android.App
         public ScreenOrientation RequestedOrientation
         {
             get { return requestedOrientation; }
-            set
-            {
-                requestedOrientation = value;
-                if (value != ScreenOrientation.Unspecified)
-                    Resources.Configuration.Orientation = value;
-            }
+            set { requestedOrientation = value; }
         }
 
         public virtual void SetTheme(int resid)
@@ -89,10 +84,6 @@ namespace Android.App
         }
 
         protected virtual void OnResume()
-        {
-        }
-
-        protected virtual void OnPause()
         {
         }
 

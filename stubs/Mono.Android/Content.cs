@@ -291,9 +291,8 @@ namespace Android.Content.Res
 {
     public class Configuration : Java.Lang.Object
     {
+        /// <summary>The phone's user has chosen larger text.</summary>
         public float FontScale { get; set; } = 1.3f;
-
-        public Android.Content.PM.ScreenOrientation Orientation { get; set; } = Android.Content.PM.ScreenOrientation.Portrait;
     }
 
     public class Resources : Java.Lang.Object

@@ -9,17 +9,6 @@ namespace Android.OS
 {
     public class Bundle : Java.Lang.Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-        public void PutString(string key, string value)
-        {
-            values[key] = value;
-        }
-
-        public string GetString(string key)
-        {
-            return values.TryGetValue(key, out var v) ? v as string : null;
-        }
     }
 
     public sealed class Looper : Java.Lang.Object
@@ -202,8 +191,6 @@ namespace Android.OS
         {
             this.looper = looper;
         }
-
-        public Looper Looper => looper;
 
         public bool Post(Action action)
         {

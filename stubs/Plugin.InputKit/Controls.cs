@@ -153,8 +153,6 @@ namespace Plugin.InputKit.Shared.Controls
             set { SetValue(SelectedIndexProperty, value); }
         }
 
-        public object SelectedItem => SelectedIndex >= 0 && SelectedIndex < Buttons.Count() ? Buttons.ElementAt(SelectedIndex).Value : null;
-
         internal System.Collections.Generic.IEnumerable<RadioButton> Buttons => Children.OfType<RadioButton>();
 
         void Select(int index, bool raise = true)

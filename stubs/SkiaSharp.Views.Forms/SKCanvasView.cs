@@ -1,6 +1,6 @@
 // Stand-in for the SkiaSharp.Views.Forms package (not served here): a view whose drawing is done by
-// its PaintSurface handlers on a real SkiaSharp raster surface of the view's size. The last
-// picture drawn is kept, since the phone played here has no screen to show it on.
+// its PaintSurface handlers on a real SkiaSharp raster surface of the view's size; the phone
+// played here has no screen to show the picture on.
 using System;
 using Xamarin.Forms;
 
@@ -22,9 +22,6 @@ namespace SkiaSharp.Views.Forms
     {
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
-        /// <summary>The picture of the last drawing, or null before the first.</summary>
-        public SKImage Snapshot { get; private set; }
-
         /// <summary>Draws the view again: its PaintSurface handlers paint a new surface of its size.</summary>
         public void InvalidateSurface()
         {
@@ -34,9 +31,6 @@ namespace SkiaSharp.Views.Forms
             using (var surface = SKSurface.Create(info))
             {
                 PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info));
-                var old = Snapshot;
-                Snapshot = surface.Snapshot();
-                old?.Dispose();
             }
         }
     }

@@ -115,11 +115,8 @@ namespace Android.Support.Design.Internal
 
         public Android.Support.Design.BottomNavigation.LabelVisibilityMode LabelVisibilityMode { get; set; } = Android.Support.Design.BottomNavigation.LabelVisibilityMode.LabelVisibilityAuto;
 
-        public bool MenuViewBuilt { get; private set; }
-
         public void BuildMenuView()
         {
-            MenuViewBuilt = true;
         }
 
         public void UpdateMenuView()

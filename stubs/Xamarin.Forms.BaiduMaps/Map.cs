@@ -173,12 +173,6 @@ namespace Xamarin.Forms.BaiduMaps
             Clicked?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>The pin dragged to a new place.</summary>
-        public void SendDrag(Coordinate to)
-        {
-            Coordinate = to;
-            Drag?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public class Polyline
@@ -236,12 +230,6 @@ namespace Xamarin.Forms.BaiduMaps
                 loaded = true;
                 Device.BeginInvokeOnMainThread(() => Loaded?.Invoke(this, EventArgs.Empty));
             }
-        }
-
-        /// <summary>A long press on the map.</summary>
-        public void SendLongClicked()
-        {
-            LongClicked?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Web Mercator at 256 pixels a tile, the map's centre in the middle of its bounds.</summary>
