@@ -60,7 +60,7 @@ namespace LorreNor.Tests
         }
 
         [Fact]
-        public void PasswordChangeRefusesBadInputAndTheServerThenEnforcesTheNewOne()
+        public async System.Threading.Tasks.Task PasswordChangeRefusesBadInputAndTheServerThenEnforcesTheNewOne()
         {
             using var run = AppRun.SignedIn(server, "south", "south123");
             TapRow(run, OpenSettings(run), "app_setting_changepwd");
@@ -85,8 +85,8 @@ namespace LorreNor.Tests
                 Submit("not-mine", "n1", "n1", Text("app_setting_chgpwd_failed") + "旧密码校验错误！");
                 Submit("south123", "south456", "south456", Text("app_setting_chgpwd_ok"));
                 Assert.Equal("south456", CrossSettings.Current.GetValueOrDefault("Password", ""));
-                Assert.False(GlobalContent.Current.userClient.Login("south", "south123").Result.IsOk());
-                Assert.True(GlobalContent.Current.userClient.Login("south", "south456").Result.IsOk());
+                Assert.False((await GlobalContent.Current.userClient.Login("south", "south123")).IsOk());
+                Assert.True((await GlobalContent.Current.userClient.Login("south", "south456")).IsOk());
             }
             finally
             {
