@@ -203,6 +203,12 @@ namespace AndroidDevice
             return tap != null && view.IsEnabled;
         }
 
+        /// <summary>A single glyph of an icon font (the Unicode private use area), which has no text to show.</summary>
+        static bool IsIcon(string text)
+        {
+            return text != null && text.Length == 1 && text[0] >= '\ue000' && text[0] <= '\uf8ff';
+        }
+
         static string Texts(Element element)
         {
             var parts = new List<string>();
@@ -210,7 +216,7 @@ namespace AndroidDevice
             {
                 if (e is VisualElement v && !v.IsVisible)
                     return;
-                if (e is Label label && !string.IsNullOrWhiteSpace(label.Text) && !(label.Text.Length == 1 && label.Text[0] >= '\ue000' && label.Text[0] <= '\uf8ff'))
+                if (e is Label label && !string.IsNullOrWhiteSpace(label.Text) && !IsIcon(label.Text))
                     parts.Add(label.Text.Trim());
                 foreach (var child in ((IElementController)e).LogicalChildren)
                     Collect(child);
@@ -246,7 +252,7 @@ namespace AndroidDevice
                     sb.AppendLine($"{pad}{Add(() => entry.SendCompleted(), text => { entry.Text = text; entry.SendCompleted(); return true; })} entry: {shown}{(entry.IsEnabled ? "" : " (locked)")}");
                     return;
                 case Button button:
-                    string text = button.Text != null && button.Text.Length == 1 && button.Text[0] >= '\ue000' && button.Text[0] <= '\uf8ff' ? "(icon)" : button.Text;
+                    string text = IsIcon(button.Text) ? "(icon)" : button.Text;
                     sb.AppendLine(button.IsEnabled ? $"{pad}{Add(() => button.SendClicked())} button: {text}" : $"{pad}button: {text} (disabled)");
                     return;
                 case DatePicker picker:
@@ -284,7 +290,7 @@ namespace AndroidDevice
                     sb.AppendLine($"{pad}{Add(() => layoutTap.SendTapped(layout))} {Texts(layout)}".TrimEnd());
                     return;
                 case Label label:
-                    if (!string.IsNullOrWhiteSpace(label.Text) && !(label.Text.Length == 1 && label.Text[0] >= '\ue000' && label.Text[0] <= '\uf8ff'))
+                    if (!string.IsNullOrWhiteSpace(label.Text) && !IsIcon(label.Text))
                         sb.AppendLine(pad + label.Text.Trim());
                     return;
             }
