@@ -39,6 +39,26 @@ namespace LorreNor.Tests
         static Pin ControlPin(AppRun run, Map map, string image) => run.Phone.Run(() => map.Pins.Single(p => p.NormalImage == $"LorreNor.Images.MapResource.{image}_normal@2x.png"));
 
         [Fact]
+        public void FirstAppearanceShowsTheTanksOfTheHomeReport()
+        {
+            using var run = AppRun.SignedIn(server, "north", "north123");
+            var home = run.WaitForPage<PageTabHome>();
+            Assert.True(run.Phone.WaitUntil(() => home.BindingContext == App.vmHomeViewModel));
+            var (page, map) = OpenMap(run);
+            run.Phone.Run(() =>
+            {
+                var tanks = App.vmHomeViewModel.Report.tankList;
+                Assert.Equal(7, tanks.Count);
+                Assert.Equal(tanks.Select(t => (t.tankName, t.gpsLocation)),
+                    map.Pins.Select(p => (p.Title, FormattableString.Invariant($"{p.Coordinate.Longitude:0.0000},{p.Coordinate.Latitude:0.0000}"))));
+                map.Pins.Single(p => p.Title == "海淀液氮球罐").SendClicked();
+            });
+            run.Phone.Run(() => ControlPin(run, map, "btn_details").SendClicked());
+            var detail = run.WaitForPage<TankInfoView>();
+            Assert.True(run.Phone.WaitUntil(() => (detail.BindingContext as TankInfoViewModel)?.TankName == "海淀液氮球罐"));
+        }
+
+        [Fact]
         public void SearchByKeywordAndByTypeGivesPinsAtTheObjects()
         {
             using var run = AppRun.SignedIn(server, "north", "north123");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using OxyPlot;
@@ -63,6 +64,7 @@ namespace LorreNor.View
 					if (App.vmHomeViewModel != null && App.vmHomeViewModel.Report != null)
 					{
 						this.BindingContext = App.vmHomeViewModel;
+						(Parent as TabbedPage)?.Children.OfType<PageTabMapView>().FirstOrDefault()?.DrawReport(App.vmHomeViewModel.Report);
 					}
 				});
 			};
