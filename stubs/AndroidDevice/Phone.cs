@@ -21,6 +21,8 @@ namespace AndroidDevice
         readonly List<Action> actions = new List<Action>();
         readonly List<Func<string, bool>> inputs = new List<Func<string, bool>>();
         readonly ConditionalWeakTable<object, object> appeared = new ConditionalWeakTable<object, object>();
+        readonly Dictionary<string, SkiaSharp.SKImage> written = new Dictionary<string, SkiaSharp.SKImage>();
+        int drawings;
         Thread mainThread;
         Looper looper;
 
@@ -144,6 +146,7 @@ namespace AndroidDevice
         {
             actions.Clear();
             inputs.Clear();
+            drawings = 0;
             var sb = new StringBuilder();
             var activity = AndroidSystem.TopActivity;
             if (activity == null)
@@ -188,6 +191,21 @@ namespace AndroidDevice
             foreach (var uri in Screen.OpenedUris.ToList())
                 sb.AppendLine($"-- opened in the browser: {uri}");
             return sb.ToString();
+        }
+
+        /// <summary>Writes a drawing as a PNG file of the phone's screen folder, one file a view shown, and gives its path.</summary>
+        string Save(SkiaSharp.SKImage picture, string name)
+        {
+            var path = System.IO.Path.Combine(AndroidSystem.DataDirectory, "screen", $"{name}-{++drawings}.png");
+            if (!written.TryGetValue(path, out var last) || last != picture)
+            {
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+                using (var png = picture.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100))
+                using (var file = System.IO.File.Create(path))
+                    png.SaveTo(file);
+                written[path] = picture;
+            }
+            return path;
         }
 
         string Add(Action action, Func<string, bool> input = null)
@@ -282,6 +300,19 @@ namespace AndroidDevice
                         sb.AppendLine($"{pad}  {Add(() => pin.SendClicked())} pin {(string.IsNullOrEmpty(pin.Title) ? System.IO.Path.GetFileNameWithoutExtension(pin.NormalImage ?? "") : pin.Title)} at {pin.Coordinate}");
                     return;
                 case SkiaSharp.Views.Forms.SKCanvasView canvas:
+                    if (canvas.Picture != null)
+                        sb.AppendLine($"{pad}drawing: {Save(canvas.Picture, canvas.GetType().Name)} ({canvas.Picture.Width}x{canvas.Picture.Height})");
+                    return;
+                case OxyPlot.Xamarin.Forms.PlotView plot when plot.Model != null:
+                    var xAxis = plot.Model.Axes.FirstOrDefault(a => a.IsHorizontal());
+                    sb.AppendLine($"{pad}chart: {plot.Model.Title}".TrimEnd());
+                    foreach (var series in plot.Model.Series)
+                    {
+                        var points = (series as OxyPlot.Series.DataPointSeries)?.Points;
+                        var last = points?.LastOrDefault();
+                        sb.AppendLine($"{pad}  {series.Title}" + (points == null ? "" : $": {points.Count} point(s)")
+                            + (last.HasValue ? $", last {xAxis?.FormatValue(last.Value.X) ?? last.Value.X.ToString()} {last.Value.Y}" : ""));
+                    }
                     return;
                 case View view when !(view is Layout) && Tappable(view, out var viewTap):
                     sb.AppendLine($"{pad}{Add(() => viewTap.SendTapped(view))} {Texts(view)}".TrimEnd());
@@ -354,6 +385,12 @@ namespace AndroidDevice
         public bool Type(int number, string text)
         {
             return Run(() => number >= 1 && number <= inputs.Count && inputs[number - 1] != null && inputs[number - 1](text));
+        }
+
+        /// <summary>The launcher's icon: the app's launcher activity comes to the front.</summary>
+        public void Open()
+        {
+            Run(() => AndroidSystem.Application.StartActivity(new Android.Content.Intent(AndroidSystem.Application, AndroidSystem.LauncherActivity) { Action = Android.Content.Intent.ActionMain }));
         }
 
         /// <summary>The back key.</summary>

@@ -10,7 +10,7 @@ namespace AndroidDevice
 {
     public static class Program
     {
-        const string Help = "commands: tap N | type N TEXT | back | refresh | tab N | push TITLE | TEXT | screen | quit";
+        const string Help = "commands: tap N | type N TEXT | back | open | refresh | tab N | push TITLE | TEXT | screen | quit";
 
         public static int Main(string[] args)
         {
@@ -79,6 +79,9 @@ namespace AndroidDevice
                     return numbered && phone.Tab(n);
                 case "back":
                     phone.Back();
+                    return true;
+                case "open":
+                    phone.Open();
                     return true;
                 case "refresh":
                     return phone.Refresh();

@@ -1,6 +1,7 @@
 // Stand-in for Android (no Android SDK can be had here): the part of the system that starts an
 // app. It creates the class marked [Application] and calls OnCreate, then starts the activity
-// marked MainLauncher, and keeps the started activities with the top one last.
+// marked MainLauncher, and keeps the started activities with the top one last; the task of them
+// can go behind the home screen and come back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,7 @@ namespace Android.StandIn
     public static class AndroidSystem
     {
         static readonly List<Activity> activities = new List<Activity>();
+        static bool behindHome;
 
         public static Application Application { get; private set; }
 
@@ -33,21 +35,15 @@ namespace Android.StandIn
             }
         }
 
-        public static Activity TopActivity => Activities.LastOrDefault();
+        /// <summary>The activity in front, null while the home screen is.</summary>
+        public static Activity TopActivity => behindHome ? null : Activities.LastOrDefault();
 
-        /// <summary>
-        /// The app's own folder, /data/data/&lt;package&gt; on a phone: under $ANDROID_DATA, else under
-        /// ~/.android-data, so that what the app keeps outlives a restart.
-        /// </summary>
-        public static string AppDataDirectory
-        {
-            get
-            {
-                var root = Environment.GetEnvironmentVariable("ANDROID_DATA")
-                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".android-data");
-                return Path.Combine(root, "data", PackageManager.Current.Manifest.PackageName);
-            }
-        }
+        /// <summary>The phone's own folder: $ANDROID_DATA, else ~/.android-data, so that what is kept there outlives a restart.</summary>
+        public static string DataDirectory => Environment.GetEnvironmentVariable("ANDROID_DATA")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".android-data");
+
+        /// <summary>The app's own folder, /data/data/&lt;package&gt; on a phone, in the phone's folder.</summary>
+        public static string AppDataDirectory => Path.Combine(DataDirectory, "data", PackageManager.Current.Manifest.PackageName);
 
         /// <summary>Starts the app in the given assembly; runs on the main looper's thread.</summary>
         public static void Launch(Assembly app)
@@ -56,6 +52,7 @@ namespace Android.StandIn
             {
                 activities.Clear();
             }
+            behindHome = false;
             var types = app.GetTypes();
             var appType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false) && typeof(Application).IsAssignableFrom(t));
             Application = appType == null
@@ -84,6 +81,7 @@ namespace Android.StandIn
             new Handler(Looper.MainLooper).Post(() =>
             {
                 var attr = type.GetCustomAttribute<ActivityAttribute>();
+                behindHome = false;
                 Activity existing;
                 lock (activities)
                 {
@@ -113,6 +111,13 @@ namespace Android.StandIn
                 }
                 Screen.Update(() => { });
             });
+        }
+
+        /// <summary>The task goes behind the home screen, its activities kept as they are.</summary>
+        internal static void MoveTaskToBack()
+        {
+            behindHome = true;
+            Screen.Update(() => { });
         }
 
         internal static void Finished(Activity activity)

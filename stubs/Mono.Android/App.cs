@@ -3,6 +3,7 @@
 // the stand-in's screen (Android.StandIn.Screen).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -95,10 +96,13 @@ namespace Android.App
         {
         }
 
-        /// <summary>The default back action finishes the activity.</summary>
+        /// <summary>The default back action finishes the activity; on the launcher's root activity it moves the task behind the home screen, as Android 12 and later do.</summary>
         public virtual void OnBackPressed()
         {
-            Finish();
+            if (GetType() == Android.StandIn.AndroidSystem.LauncherActivity && Android.StandIn.AndroidSystem.Activities.FirstOrDefault() == this)
+                Android.StandIn.AndroidSystem.MoveTaskToBack();
+            else
+                Finish();
         }
 
         public void Finish()

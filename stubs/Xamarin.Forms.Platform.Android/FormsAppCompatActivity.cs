@@ -64,7 +64,7 @@ namespace Xamarin.Forms.Platform.Android
                 application.SendResume();
         }
 
-        /// <summary>The back key: the app's pages go back first; with nowhere to go back, the activity finishes.</summary>
+        /// <summary>The back key: the app's pages go back first; with nowhere to go back, the activity's own back action runs.</summary>
         public override void OnBackPressed()
         {
             var top = application?.MainPage?.Navigation.ModalStack.LastOrDefault();
