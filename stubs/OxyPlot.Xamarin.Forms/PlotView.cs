@@ -1,5 +1,5 @@
 // Stand-in for the OxyPlot.Xamarin.Forms package (not served here): the view that shows an
-// OxyPlot model. The model is OxyPlot.Core's own; nothing is drawn on the phone played here.
+// OxyPlot model. The model is OxyPlot.Core's own; the phone played here prints its series.
 using Xamarin.Forms;
 
 namespace OxyPlot.Xamarin.Forms
