@@ -390,7 +390,7 @@ namespace AndroidDevice
         /// <summary>The launcher's icon: the app's launcher activity comes to the front.</summary>
         public void Open()
         {
-            Run(() => AndroidSystem.Application.StartActivity(new Android.Content.Intent(AndroidSystem.Application, AndroidSystem.LauncherActivity) { Action = Android.Content.Intent.ActionMain }));
+            Run(AndroidSystem.OpenLauncherActivity);
         }
 
         /// <summary>The back key.</summary>

@@ -65,6 +65,12 @@ namespace Android.StandIn
             LauncherActivity = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             if (LauncherActivity == null)
                 throw new InvalidOperationException("The app has no activity marked MainLauncher");
+            OpenLauncherActivity();
+        }
+
+        /// <summary>What the launcher's icon does: the app's MainLauncher activity comes to the front.</summary>
+        public static void OpenLauncherActivity()
+        {
             StartActivity(new Intent(Application, LauncherActivity) { Action = Intent.ActionMain });
         }
 
