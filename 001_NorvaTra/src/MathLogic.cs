@@ -82,7 +82,7 @@ namespace NorvaTra
                 return Math.PI / 4 * Math.Pow(D, 3.0) * (temp1 - 1.0 / 12);
             // The upper band covers the last quarter-diameter above the shell, up to the full depth.
             if (temp1 >= (0.25 + temp2) && temp1 <= (0.5 + temp2))
-                return Math.PI / 4 * Math.Pow(D, 3.0) * (temp2 + 1.0 / 6 + 4.0 * (temp1 - temp2 - 0.25) * (0.25 - Math.Pow(4.0 / 3 * (temp1 - temp2 - 0.25), 2)));
+                return Math.PI / 4 * Math.Pow(D, 3.0) * (temp2 + 1.0 / 6 + 4.0 * (temp1 - temp2 - 0.25) * (0.25 - 4.0 / 3 * Math.Pow(temp1 - temp2 - 0.25, 2)));
             // Negative depth, or depth past L/D+0.5 diameters, returns 0.
             return 0.0;
         }
@@ -148,9 +148,9 @@ namespace NorvaTra
         public static string GetLiquidLevelString(float fCurVolume, float fEffectCapacity,  float fFulPercent, float fEmptyPercent,int nOrderDay,int nCriticalDay, float fAverageDayVolume)
         {
             string strStatus = "";
-            // This is the fill percentage. A zero capacity gives infinity or NaN here before the
-            // capacity check below is reached.
-            float fPer = fCurVolume * 100 / fEffectCapacity;
+            // This is the fill percentage. A zero capacity gives NaN, which passes no threshold, so
+            // the capacity check below is reached.
+            float fPer = fEffectCapacity > 0 ? fCurVolume * 100 / fEffectCapacity : float.NaN;
             // The full and empty thresholds are checked before the day-based levels, so they take
             // priority.
             if (fPer >= fFulPercent)

@@ -27,7 +27,7 @@ namespace LorreNor.Tests
             // lower head, shell and upper head of a vertical tank meet without a jump
             Assert.Equal(System.Math.PI / 4 * 8 / 6, MathLogic.CalcVolumeOfVerticalTank(2, 4, 0.5), 6);
             Assert.Equal(System.Math.PI / 4 * 8 * (2 + 1.0 / 6), MathLogic.CalcVolumeOfVerticalTank(2, 4, 4.5), 6);
-            Assert.True(MathLogic.CalcVolumeOfVerticalTank(2, 4) > MathLogic.CalcVolumeOfVerticalTank(2, 4, 4.5));
+            Assert.Equal(System.Math.PI / 4 * 8 * (2 + 1.0 / 3), MathLogic.CalcVolumeOfVerticalTank(2, 4), 6);
             Assert.Equal(0, MathLogic.CalcVolumeOfVerticalTank(2, 4, 5.1));
             Assert.Equal(0, MathLogic.CalcVolumeOfVerticalTank(2, 4, -0.1));
         }
@@ -121,6 +121,15 @@ namespace LorreNor.Tests
             Assert.InRange(Earth.GetDistance(beijing, shanghai), 1060, 1075);
             Assert.True(Earth.IsInsideChina(new GeoPoint { lat = 39.9042, lng = 116.4074 }));
             Assert.False(Earth.IsInsideChina(new GeoPoint { lat = 35.68, lng = 139.69 }));
+
+            // nearest distance to the segment B-C on the equator: foot inside, past either end, degenerate
+            Point b = new Point(0, 0), c = new Point(0, 2), beside = new Point(0.5, 1), beforeB = new Point(0.5, -1), afterC = new Point(0.5, 3);
+            Assert.InRange(Earth.GetNearestDistance(beside, b, c), 55.4, 55.8);
+            Assert.Equal(Earth.GetDistance(beforeB, b), Earth.GetNearestDistance(beforeB, b, c), 6);
+            Assert.Equal(Earth.GetDistance(afterC, c), Earth.GetNearestDistance(afterC, b, c), 6);
+            Assert.Equal(Earth.GetDistance(beside, b), Earth.GetNearestDistance(beside, b, b), 6);
+            Assert.Equal(0, Earth.GetNearestDistance(b, b, c));
+            Assert.Equal(1, Earth.GetMiddle(b, c).Lng, 6);
 
             double lng = 0, lat = 0, speed = 0;
             Assert.True(Earth.GetLngLatFromString("116.4,39.9,12.5", ref lng, ref lat, ref speed));

@@ -64,7 +64,7 @@ namespace NorvaTra.Utility
             double distanceBC = Earth.GetDistance(PB, PC);  //三角形边长
             if (distanceBC <= 0.00001)
             {
-                return 0;
+                return Earth.GetDistance(PA, PB);
             }
             double distanceAC = Earth.GetDistance(PA, PC);  //三角形边长
             if (distanceAC <= 0.00001)
@@ -74,17 +74,17 @@ namespace NorvaTra.Utility
             double distanceAB = Earth.GetDistance(PA, PB);  //三角形边长
             if (distanceAB <= 0.00001)
             {
-                return distanceBC;
+                return 0;
             }
-            // When the angle at A is at least 90°, the foot of the perpendicular falls outside the
-            // segment, so an endpoint distance is returned instead.
-            if (distanceBC * distanceBC >= distanceAC * distanceAC + distanceAB * distanceAB)
+            // When the angle at C or at B is at least 90°, the foot of the perpendicular falls
+            // outside the segment, so the distance to that endpoint is returned instead.
+            if (distanceAB * distanceAB >= distanceAC * distanceAC + distanceBC * distanceBC)
             {
                 return distanceAC; //钝角三角形，距离是PA到AC的距离
             }
             if (distanceAC * distanceAC >= distanceBC * distanceBC + distanceAB * distanceAB)
             {
-                return distanceBC; //同上
+                return distanceAB; //同上
             }
             //都是锐角三角形
             //海伦公式计算面积
@@ -93,7 +93,7 @@ namespace NorvaTra.Utility
             // chosen base.
             double S = Math.Sqrt(p * (p - distanceBC) * (p - distanceAC) * (p - distanceAB));
             //PA到线段PB->PC的最近距离，其实就是0.5*底*高/0.5*底 的高
-            return 2 * S / distanceAB;
+            return 2 * S / distanceBC;
         }
         /// <summary>
         /// GPS坐标转换，GPS经纬度和速度返回
@@ -262,8 +262,8 @@ namespace NorvaTra.Utility
         private double lng;//经度
 
         /// <summary>
-        /// The constructor fills the private lat and lng fields, which RadLat and RadLng read. Lat
-        /// and Lng are separate auto-properties that this constructor does not set.
+        /// The constructor fills the private lat and lng fields, which Lat, Lng, RadLat and RadLng
+        /// read.
         /// </summary>
         public Point(double lat, double lng)
         {
@@ -283,11 +283,11 @@ namespace NorvaTra.Utility
         /// <summary>
         /// 纬度
         /// </summary>
-        public double Lat { get; set; }
+        public double Lat { get { return lat; } set { lat = value; } }
         /// <summary>
         /// 经度
         /// </summary>
-        public double Lng { get; set; }
+        public double Lng { get { return lng; } set { lng = value; } }
         /// <summary>
         /// 弧度纬度
         /// </summary>
