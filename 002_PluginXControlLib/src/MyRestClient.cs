@@ -239,8 +239,8 @@ namespace Plugin.XControlLib
                     {
                         sw.Restart();
                         int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
-                        var o = JObject.Parse(data);
-                        var properties = o.Properties();
+                        var o = JToken.Parse(data);
+                        var properties = o.Children<JProperty>();
 
                         sw.Stop();
                         Console.WriteLine("Restful get _cost 2:{0}", sw.ElapsedMilliseconds);
@@ -258,11 +258,11 @@ namespace Plugin.XControlLib
                         {
                             try
                             {
-                                // A parse failure is logged and swallowed, leaving re at
-                                // default(TResult) with error still null.
+                                // A parse failure is logged and kept as the error, leaving re at
+                                // default(TResult).
                                 re = JsonConvert.DeserializeObject<TResult>(data, timeConverter);
                             }
-                            catch (Exception ex) { System.Console.WriteLine("MyRestClient parse string to object exception: " + ex.ToString()); }
+                            catch (Exception ex) { System.Console.WriteLine("MyRestClient parse string to object exception: " + ex.ToString()); error = new ErrorResult() { code = "-1", msg = ex.Message }; }
                         }
                         sw.Stop();
                         Console.WriteLine("Restful get _cost 3:{0}", sw.ElapsedMilliseconds);
@@ -274,9 +274,8 @@ namespace Plugin.XControlLib
                     if (nRetryCount < this.HttpRetryMaxCount)
                     {
                         nRetryCount++;
-                        // Thread.Sleep blocks the calling thread for 500 ms on each retry, so with
-                        // the default of 3 a failing call holds the thread for at least 1.5 s.
-                        Thread.Sleep(500);
+                        // Waits 500 ms before each retry without blocking the calling thread.
+                        await Task.Delay(500);
                         continue;
                     }
                     error = new ErrorResult();
@@ -385,9 +384,8 @@ namespace Plugin.XControlLib
         public async Task<TResult> Post<TResult>(string request, string method)
         {
             Trace.WriteLine(string.Format("MyRestClient::Post(string,string), Method:{0}, Rquest: {1}", method, request));
-            // This local hides the field, so an error parsed or built here is never stored and
-            // GetError() does not see it.
-            ErrorResult error = null;
+            // error is cleared at the start so GetError reflects only this call.
+            error = null;
             string data = "";
 
             int nRetryCount = 0;
@@ -403,10 +401,11 @@ namespace Plugin.XControlLib
                     {
                         int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
 
-                        // JObject.Parse throws on a top-level array or non-JSON text; only
-                        // WebException is caught, so that exception reaches the caller.
-                        var o = JObject.Parse(data);
-                        var properties = o.Properties();
+                        // A top-level array has no properties and is mapped as it is. JToken.Parse
+                        // throws on non-JSON text; only WebException is caught, so that exception
+                        // reaches the caller.
+                        var o = JToken.Parse(data);
+                        var properties = o.Children<JProperty>();
                         // The error check here needs "code" and "message", while Get<TResult>
                         // looks for "errMsg"; a body is still mapped to TResult even when it looks
                         // like an error.
@@ -435,6 +434,9 @@ namespace Plugin.XControlLib
                             }
                             catch (Exception eee)
                             {
+                                error = new ErrorResult();
+                                error.code = "-1";
+                                error.msg = eee.Message;
                             }
                         }
                     }
@@ -473,8 +475,8 @@ namespace Plugin.XControlLib
         {
             Trace.WriteLine(string.Format("MyRestClient::Post(string,string), Method:{0}, Rquest: {1}", method, request));
 
-            // This local hides the field, so errors found here are not visible through GetError().
-            ErrorResult error = null;
+            // error is cleared at the start so GetError reflects only this call.
+            error = null;
             string data = "";
 
             int nRetryCount = 0;
@@ -498,8 +500,8 @@ namespace Plugin.XControlLib
                     {
                         int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
 
-                        var o = JObject.Parse(data);
-                        var properties = o.Properties();
+                        var o = JToken.Parse(data);
+                        var properties = o.Children<JProperty>();
                         if (properties.FirstOrDefault(x => x.Name == "code") != null)
                         {
                             if (properties.FirstOrDefault(x => x.Name == "message") != null)
@@ -523,6 +525,9 @@ namespace Plugin.XControlLib
                             }
                             catch (Exception eee)
                             {
+                                error = new ErrorResult();
+                                error.code = "-1";
+                                error.msg = eee.Message;
                             }
                         }
                     }
@@ -611,8 +616,8 @@ namespace Plugin.XControlLib
         }
 
         /// <summary>
-        /// Values are appended without encoding, unlike Get and Post, so a value holding '&amp;' or
-        /// '=' splits into extra parameters.
+        /// Values are encoded, as in Get and Post, so a value holding '&amp;' or '=' stays one
+        /// parameter.
         /// </summary>
         private string getUrlAndQueryString()
         {
@@ -624,7 +629,7 @@ namespace Plugin.XControlLib
                 {
                     qs += "&";
                 }
-                qs += key + "=" + QueryString[key];
+                qs += key + "=" + WebUtility.UrlEncode(QueryString[key] ?? "");
             }
             if (!string.IsNullOrEmpty(qs))
             {
@@ -646,7 +651,7 @@ namespace Plugin.XControlLib
             {
                 foreach (string s in QueryString.Keys)
                 {
-                    wc.QueryString.Add(s, QueryString[s]);
+                    wc.QueryString.Add(s, WebUtility.UrlEncode(QueryString[s] ?? ""));
                 }
             }
             Uri u = new Uri(Address);
@@ -680,6 +685,7 @@ namespace Plugin.XControlLib
 
         public async Task<string> PostEx(string json, string method, Dictionary<string, string> headers)
         {
+            error = null;
             int nRetryCount = 0;
             while (true)
             {
@@ -732,9 +738,9 @@ namespace Plugin.XControlLib
                     {
                         nRetryCount++;
                         Console.WriteLine("1秒后进行第{0}次重试... ...", nRetryCount);
-                        // Waits one second before each retried transport failure, blocking the
-                        // thread.
-                        Thread.Sleep(1000);
+                        // Waits one second before each retried transport failure, without
+                        // blocking the thread.
+                        await Task.Delay(1000);
                         continue;
                     }
                     if (we.Response != null)
@@ -765,9 +771,8 @@ namespace Plugin.XControlLib
 
         public async Task<TResult> PostEx<TResult>(object request, string method, Dictionary<string, string> headers)
         {
-            // This local hides the field; only PostEx(string,...) called inside still sets the
-            // field.
-            ErrorResult error = null;
+            // error is cleared at the start so GetError reflects only this call.
+            error = null;
             string data = "";
 
             int nRetryCount = 0;
@@ -797,8 +802,8 @@ namespace Plugin.XControlLib
                     if (!string.IsNullOrEmpty(data))
                     {
                         int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
-                        var o = JObject.Parse(data);
-                        var properties = o.Properties();
+                        var o = JToken.Parse(data);
+                        var properties = o.Children<JProperty>();
                         if (properties.FirstOrDefault(x => x.Name == "code") != null)
                         {
                             if (properties.FirstOrDefault(x => x.Name == "message") != null)
@@ -823,6 +828,9 @@ namespace Plugin.XControlLib
                             }
                             catch (Exception eee)
                             {
+                                error = new ErrorResult();
+                                error.code = "-1";
+                                error.msg = eee.Message;
                             }
                         }
                     }
@@ -859,6 +867,7 @@ namespace Plugin.XControlLib
 
         public async Task<string> PostMultiPartForm(IList<FileBinaryData> files, string paramName, string contentType, IDictionary<string, string> nvc, string cookie)
         {
+            error = null;
             int nRetryCount = 0;
             while (true)
             {
@@ -872,10 +881,10 @@ namespace Plugin.XControlLib
 
                     HttpWebRequest wr = (HttpWebRequest)WebRequest.Create(url);
                     AddAuth(wr);
-                    // A custom contentType replaces the multipart type, yet is also used as each
-                    // file part's Content-Type below.
+                    // A custom contentType replaces the multipart type only when it is a multipart
+                    // type itself; it is also used as each file part's Content-Type below.
                     wr.ContentType = "multipart/form-data; boundary=" + boundary;
-                    if (!string.IsNullOrEmpty(contentType))
+                    if (!string.IsNullOrEmpty(contentType) && contentType.StartsWith("multipart/"))
                     {
                         wr.ContentType = string.Format("{0}; boundary={1}", contentType, boundary);
                     }
@@ -934,6 +943,7 @@ namespace Plugin.XControlLib
                         sb.Append("--" + boundary + "--\r\n");
                         rs.Write(trailer, 0, trailer.Length);
                     }
+                    rs.Close();
 
                     string responseString = string.Empty;
                     Trace.WriteLine(string.Format("Post Form Data, URL: {0}\r\n{1}", url, sb.ToString()));
@@ -941,6 +951,7 @@ namespace Plugin.XControlLib
                     HttpWebResponse httpResponse = webresp as HttpWebResponse;
                     StreamReader sr = new StreamReader(webresp.GetResponseStream());
                     responseString = sr.ReadToEnd();
+                    sr.Close();
                     Trace.WriteLine("Response:\r\n " + responseString);
                     // A non-200 reply is turned into an exception so the catch below handles it
                     // like any other failure.
@@ -969,7 +980,7 @@ namespace Plugin.XControlLib
                     {
                         nRetryCount++;
                         Console.WriteLine("1秒后进行第{0}次重试... ...", nRetryCount);
-                        Thread.Sleep(1000);
+                        await Task.Delay(1000);
                         continue;
                     }
                     if (e is WebException)
@@ -1037,6 +1048,7 @@ namespace Plugin.XControlLib
 
         public async Task<TResult> PostForm<TResult>(string contentType, IDictionary<string, string> nvc, string cookie)
         {
+            error = null;
             int nRetryCount = 0;
             while (true)
             {
@@ -1070,12 +1082,14 @@ namespace Plugin.XControlLib
                         byte[] allitembytes = System.Text.Encoding.UTF8.GetBytes(formitem);
                         rs.Write(allitembytes, 0, allitembytes.Length);
                     }
+                    rs.Close();
                     string responseString = string.Empty;
                     Trace.WriteLine(string.Format("Post Form Data, URL: {0}\r\n{1}", url, sb.ToString()));
                     WebResponse webresp = await wr.GetResponseAsync();
                     HttpWebResponse httpResponse = webresp as HttpWebResponse;
                     StreamReader sr = new StreamReader(webresp.GetResponseStream());
                     responseString = sr.ReadToEnd();
+                    sr.Close();
                     Trace.WriteLine("Response:\r\n " + responseString);
                     if (httpResponse != null && httpResponse.StatusCode == HttpStatusCode.OK)
                     {
@@ -1104,9 +1118,9 @@ namespace Plugin.XControlLib
                 }
                 catch (Exception e)
                 {
-                    // Retries run without delay, and any exception counts, including a JSON
-                    // mapping failure on a 200 reply.
-                    if (nRetryCount < HttpRetryMaxCount)
+                    // Retries run without delay for any exception but a JSON mapping failure on a
+                    // 200 reply, which would post the form again.
+                    if (nRetryCount < HttpRetryMaxCount && !(e is JsonException))
                     {
                         nRetryCount++;
                         continue;

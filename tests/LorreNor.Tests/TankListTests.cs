@@ -86,14 +86,27 @@ namespace LorreNor.Tests
                 Dialogs.ChooseOption(run, page, "tagLiquidTypes", medium);
             var tags = run.Phone.Run(() => page.FindByName<MyTagControl>("tagLiquidTypes"));
             Assert.False(run.Phone.Run(() => tags.Children.OfType<Button>().Any()));
-            run.Phone.Run(() =>
+            void Cross(string title) => run.Phone.Run(() =>
             {
-                var lox = tags.Children.Single(c => (c.BindingContext as TagItem)?.Title == "LOX");
-                var cross = ((Layout<Xamarin.Forms.View>)lox).Children.Single(c => c.GestureRecognizers.Count > 0);
+                var tag = tags.Children.Single(c => (c.BindingContext as TagItem)?.Title == title);
+                var cross = ((Layout<Xamarin.Forms.View>)tag).Children.Single(c => c.GestureRecognizers.Count > 0);
                 ((TapGestureRecognizer)cross.GestureRecognizers[0]).SendTapped(cross);
             });
+            int Buttons() => run.Phone.Run(() => tags.Children.OfType<Button>().Count());
+            Cross("LOX");
             Assert.Equal(new[] { "LNG", "LIN" }, run.Phone.Run(() => tags.Tags.Select(t => t.Title).ToArray()));
-            Assert.True(run.Phone.Run(() => tags.Children.OfType<Button>().Any()));
+            Assert.Equal(1, Buttons());
+
+            // a tag removed by code brings the button back; another binding context leaves the list as it is
+            Dialogs.ChooseOption(run, page, "tagLiquidTypes", "LOX");
+            Assert.Equal(0, Buttons());
+            var filter = run.Phone.Run(() => tags.Tags);
+            run.Phone.Run(() => filter.RemoveAt(0));
+            Assert.Equal(1, Buttons());
+            run.Phone.Run(() => tags.BindingContext = null);
+            Assert.Equal(2, filter.Count);
+            run.Phone.Run(() => tags.BindingContext = filter);
+            Assert.Equal(2, run.Phone.Run(() => tags.Children.Count(c => c.BindingContext is TagItem)));
         }
 
         [Fact]

@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using NorvaTra.Query;
 using Plugin.XControlLib;
+using Plugin.XControlLib.Interface;
 using XControlLib.TreeViewEx;
 using Xunit;
 
@@ -119,6 +122,37 @@ namespace LorreNor.Tests
             {
                 client.SetTokenExpairedDelegate(null);
             }
+        }
+
+        [Fact]
+        public async Task ErrorsArraysAndFormsReachTheCaller()
+        {
+            using var server = new Listener((req, body) => req.Url.AbsolutePath switch
+            {
+                "/api/list" => ("[{\"name\":\"a\",\"count\":1}]", false),
+                "/api/form" => ("{\"name\":\"" + req.QueryString["q"] + "|" + req.ContentType.Split(';')[0] + "\",\"count\":1}", false),
+                _ => ("{\"code\":\"500\",\"message\":\"failed\",\"result\":\"x\"}", false),
+            });
+            var client = new MyRestClient();
+            client.SetHost(server.Host);
+            client.SetAddress("/api/list");
+            Assert.Equal("a", (await client.Get<List<Item>>())[0].name);
+            Assert.Equal(1, (await client.Post<List<Item>>(new Item()))[0].count);
+
+            client.SetAddress("/api/fail");
+            await client.Post<string>(new Item());
+            Assert.Equal("500", client.GetError().code);
+            Assert.Null(await client.Post<ResponseMessage<Item>>(new Item()));
+            Assert.Equal("-1", client.GetError().code);
+
+            client.SetAddress("/api/form");
+            client.AddQueryString("q", "a&b=c");
+            Assert.Equal("a&b=c|application/x-www-form-urlencoded", (await client.PostForm<Item>(null, new Dictionary<string, string> { ["n"] = "1" }, null)).name);
+            Assert.Null(await client.PostForm<List<Item>>(null, null, null));
+            Assert.Equal(2, server.Urls.Count(u => u.StartsWith("/api/form")));
+            var files = new List<FileBinaryData> { new FileBinaryData { Tag = "1", FileName = "a.png", BinaryData = new byte[] { 1 } } };
+            var uploaded = JsonConvert.DeserializeObject<Item>(await client.PostMultiPartForm(files, "file", "image/png", null, null));
+            Assert.Equal("a&b=c|multipart/form-data", uploaded.name);
         }
 
         [Fact]

@@ -241,9 +241,9 @@ namespace Plugin.XControlLib.UI
                     Constraint.Constant(this.ItemHeightRequest+5),
                     Constraint.Constant(this.ItemHeightRequest+10));
                 var removeClickTapGestureRecogniser = new TapGestureRecognizer();
-                // Removes only the bound item from Tags. The view is removed by the ItemDeleted
-                // handler, which BindingList raises before Remove returns, so the count below
-                // already excludes it.
+                // Removes only the bound item from Tags. The view is removed, and the add button
+                // restored, by the ItemDeleted handler, which BindingList raises before Remove
+                // returns, so the count below already excludes it.
                 removeClickTapGestureRecogniser.Tapped += (s, e) =>
                 {
                     TagItem btx = itemBody.BindingContext as TagItem;
@@ -251,7 +251,7 @@ namespace Plugin.XControlLib.UI
                     {
                         Tags.Remove(btx);
                     }
-                    if (MaxItemLimit>0 && Children.Count <= MaxItemLimit)
+                    if (MaxItemLimit>0 && Children.Count <= MaxItemLimit && Children.IndexOf(btnAdd) < 0)
                     {
                         Children.Add(btnAdd);
                     }
@@ -272,7 +272,7 @@ namespace Plugin.XControlLib.UI
                 this.Children.Add(itemBody);
             }
             
-            // Reaching the limit hides the add button. The tap handler adds it back.
+            // Reaching the limit hides the add button. Removing a tag adds it back.
             if (MaxItemLimit > 0 && Children.Count > MaxItemLimit)
             {
                 Children.Remove(btnAdd);
@@ -338,9 +338,9 @@ namespace Plugin.XControlLib.UI
                 {
                     if (Tags != null)
                     {
-                        // Clear runs while still subscribed, so the Reset handler removes the old
-                        // tag views. It also empties the caller's previous list.
-                        Tags.Clear();
+                        // The Reset handler removes the old tag views and leaves the caller's
+                        // previous list as it is.
+                        MyTagControl_Tags_ListChanged(Tags, new ListChangedEventArgs(ListChangedType.Reset, -1));
                         Tags.ListChanged -= MyTagControl_Tags_ListChanged;
                     }
                     Tags = itemLib;
@@ -358,12 +358,13 @@ namespace Plugin.XControlLib.UI
             }
             else
             {
-                // Any other context empties the current list, and the still-attached Reset handler
-                // removes its views.
+                // Any other context removes the current list's views and lets go of the list, which
+                // stays as it is.
                 if (Tags != null)
                 {
-                    Tags.Clear();
-
+                    MyTagControl_Tags_ListChanged(Tags, new ListChangedEventArgs(ListChangedType.Reset, -1));
+                    Tags.ListChanged -= MyTagControl_Tags_ListChanged;
+                    Tags = null;
                 }
             }
         }
@@ -428,6 +429,10 @@ namespace Plugin.XControlLib.UI
                                 }
                             }
                         }
+                    }
+                    if (Children.IndexOf(btnAdd) < 0 && !IsReadonly)
+                    {
+                        Children.Add(btnAdd);
                     }
                     break;
             }

@@ -138,9 +138,9 @@ namespace Plugin.XControlLib.UI.Droid
 				// Index 2 of the compound drawables is the right-hand one.
 				if (et.GetCompoundDrawables()[2] != null)
 				{
-					// RawX is in screen coordinates but Right is relative to the parent, so the
-					// hit area matches only when the view starts at the screen's left edge.
-					if (e.RawX >= (et.Right - et.GetCompoundDrawables()[2].Bounds.Width()))
+					// GetX and Width are both relative to the view, so the hit area is the
+					// drawable's width at the view's right end wherever the view stands.
+					if (e.GetX() >= (et.Width - et.GetCompoundDrawables()[2].Bounds.Width()))
 					{
 						// Clearing the text also fires AfterTextChanged, which restores the normal
 						// icon and removes this listener.
