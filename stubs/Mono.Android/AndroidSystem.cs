@@ -93,8 +93,7 @@ namespace Android.StandIn
                 {
                     existing = activities.LastOrDefault(a => a.GetType() == type);
                 }
-                bool reuse = existing != null && (attr?.LaunchMode == LaunchMode.SingleInstance || attr?.LaunchMode == LaunchMode.SingleTask
-                    || (intent.Flags & ActivityFlags.BroughtToFront) != 0);
+                bool reuse = existing != null && (attr?.LaunchMode == LaunchMode.SingleInstance || attr?.LaunchMode == LaunchMode.SingleTask);
                 if (reuse)
                 {
                     lock (activities)

@@ -91,7 +91,6 @@ namespace Android.Content
     {
         NewTask = 0x10000000,
         ClearTop = 0x04000000,
-        BroughtToFront = 0x00400000,
     }
 
     public class Intent : Java.Lang.Object

@@ -123,12 +123,12 @@ namespace LorreNor.Droid
         PendingIntent GetRunningIntent(int _notificationId)
         {
             var ctx = this;
-            // The launcher intent reopens the app's main entry; BroughtToFront reuses the existing
-            // task instead of starting a new one.
+            // The launcher intent reopens the app's main entry; NewTask, as the launcher sets it,
+            // brings the existing task to the front instead of starting a new one.
             var intent = ctx.PackageManager
                 .GetLaunchIntentForPackage(ctx.PackageName)
                 .SetPackage(null)
-                .SetFlags(ActivityFlags.BroughtToFront);
+                .SetFlags(ActivityFlags.NewTask);
 
             // Using the notification ID as request code gives every notification its own
             // PendingIntent instead of replacing the last one.

@@ -89,9 +89,8 @@ namespace com.rennelin.lorrenor
         protected override void OnNotificationOpened(Context context, string title, string summary, string extraMap)
         {
             Toast.MakeText(context, "正在强制启动应用... ...", ToastLength.Long).Show();
-            // Starting an activity from a receiver context normally needs the NewTask flag, which
-            // this call does not set.
-            context.StartActivity(typeof(MainActivity));
+            // Starting an activity from a receiver context needs the NewTask flag.
+            context.StartActivity(new Intent(context, typeof(MainActivity)).SetFlags(ActivityFlags.NewTask));
         }
 
         /// <summary>
