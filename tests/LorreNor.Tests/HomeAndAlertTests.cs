@@ -42,6 +42,17 @@ namespace LorreNor.Tests
                 Assert.Equal(98.0, lng.Points.Last().Y);
                 Assert.Equal(new[] { "LNG", "LOX", "LIN", "LAr" }, vm.PlotModelForOverload.Series.Select(s => s.Title));
             });
+
+            // a second refresh draws a new chart with the same points
+            var first = run.Phone.Run(() => vm.PlotModelForOverload);
+            var refresh = run.Phone.Run(() => vm.RefreshData());
+            Assert.True(run.Phone.WaitUntil(() => refresh.IsCompleted));
+            Assert.True(refresh.IsCompletedSuccessfully, refresh.Exception?.ToString());
+            run.Phone.Run(() =>
+            {
+                Assert.NotSame(first, vm.PlotModelForOverload);
+                Assert.Equal(7, vm.PlotModelForOverload.Series.OfType<OxyPlot.Series.LineSeries>().Single(s => s.Title == "LNG").Points.Count);
+            });
         }
 
         [Fact]

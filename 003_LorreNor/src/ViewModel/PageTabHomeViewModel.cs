@@ -318,6 +318,7 @@ namespace LorreNor.ViewModel
         }
         public void Reset()
         {
+            this.TerminalCount = 0;
             this.TankboxCount = 0;
             this.TotalTankboxOverload = 0;
             this.TotalOverload = 0;
@@ -475,6 +476,8 @@ namespace LorreNor.ViewModel
             this.TotalTerminalOverload = 0;
             this.TotalTerminalPhysicalVolume = 0;
             //设置图表
+            // Each chart gets series of its own, since a series belongs to one model.
+            initLineChart();
             var model = new PlotModel
             {
                 Title = App.ResLoader["app_pagetabhome_history_volume"].Value,
@@ -563,8 +566,8 @@ namespace LorreNor.ViewModel
                         }
                         try
                         {
-                            // Points are appended to series that already hold points from earlier
-                            // reports, so a refresh adds to the old lines.
+                            // The series were made afresh above, so a refresh draws only this
+                            // report's points.
                             lineLiquidMediums[index].Points.Add(DateTimeAxis.CreateDataPoint(item.date, item.value / 1000.0));
                         }catch(Exception ex)
                         {
@@ -572,17 +575,18 @@ namespace LorreNor.ViewModel
                         }
                     }
 
-                    // Adding a series that an earlier model already owns can fail in OxyPlot; the
-                    // series are shared across rebuilds.
                     model.Series.Add(lineLiquidMediums[index]);
                 }
                 // Leaves 10 units of headroom above the highest point; with no points the range is
                 // 0 to 10.
                 model.Axes[0].Maximum = maxVolValue + 10;
-                // With no points in range, minDate stays at MaxValue and maxDate at MinValue,
-                // which inverts the date axis.
-                model.Axes[1].Minimum = DateTimeAxis.ToDouble(minDate);
-                model.Axes[1].Maximum = DateTimeAxis.ToDouble(maxDate);
+                // With no points in range, minDate stays at MaxValue and maxDate at MinValue, and
+                // the axis keeps its six months.
+                if (minDate <= maxDate)
+                {
+                    model.Axes[1].Minimum = DateTimeAxis.ToDouble(minDate);
+                    model.Axes[1].Maximum = DateTimeAxis.ToDouble(maxDate);
+                }
                 sw.Stop();
                 Console.WriteLine("----- proc plotModel cost: {0}ms", sw.Elapsed.TotalMilliseconds);
                 sw.Restart();
