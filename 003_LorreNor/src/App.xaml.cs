@@ -303,7 +303,7 @@ namespace LorreNor
             }
 
             ResponseMessage<List<ParItemGroup>> rm = await GlobalContent.Current.sysClient.GetParList("APP_VERSION");
-            if (rm.IsOk())
+            if (rm.IsOk() && rm.result.Count > 0)
             {
                  var titem = rm.result[0].GetParItemByCode(strCode);
                  if (null != titem)

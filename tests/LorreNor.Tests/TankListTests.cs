@@ -147,13 +147,13 @@ namespace LorreNor.Tests
             var expected = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(39.9215, 116.4431);
             Assert.True(run.Phone.WaitUntil(() => map.Pins.Count > 0 && map.Pins.All(p => p.Coordinate.Latitude == expected[0] && p.Coordinate.Longitude == expected[1])));
 
-            // the locate button hides the mini-map, and shows it again centred on the tank
+            // the locate button hides the mini-map, and shows it again centred on the tank's pin
             var locate = run.Phone.Run(() => detail.FindByName<Button>("btnLocate"));
             run.Phone.Run(() => locate.SendClicked());
             Assert.False(run.Phone.Run(() => detail.FindByName<StackLayout>("layoutForMiniMap").IsVisible));
             run.Phone.Run(() => locate.SendClicked());
             Assert.True(run.Phone.Run(() => detail.FindByName<StackLayout>("layoutForMiniMap").IsVisible));
-            Assert.Equal((39.9215, 116.4431), run.Phone.Run(() => (map.Center.Latitude, map.Center.Longitude)));
+            Assert.Equal((expected[0], expected[1]), run.Phone.Run(() => (map.Center.Latitude, map.Center.Longitude)));
 
             run.Phone.Back();
             run.WaitForPage<PageTabTankListView>();

@@ -106,7 +106,9 @@ namespace LorreNor.Implement
                 for (int i = 0; i <= days; i++)
                 {
                     DateTime tmp_from = from.AddDays(i);
-                    DateTime tmp_to = from.AddDays(i + 1);
+                    // Each day's window ends a second before the next one starts, so no point is
+                    // fetched twice.
+                    DateTime tmp_to = from.AddDays(i + 1).AddSeconds(-1);
                     if (tmp_to > to) tmp_to = to;
 
                     if (tmp_from > to) break;

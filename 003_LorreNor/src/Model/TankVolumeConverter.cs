@@ -22,7 +22,7 @@ namespace LorreNor.Model
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Only int and long targets are accepted, although the "t" branch returns a double.
+            // Only int and long targets are accepted, and the "t" branch is converted to the target.
             if (targetType != typeof(int) && targetType != typeof(long))
             {
                 throw new InvalidOperationException("The target must be a int or long!");
@@ -34,14 +34,14 @@ namespace LorreNor.Model
                     // Integer division, so 52999 yields 52 and the remainder is dropped.
                     return (long) value / 1000;
                 case "t":
-                    return (long) value * lng_density / 1000d;
+                    return System.Convert.ChangeType((long) value * lng_density / 1000d, targetType);
                 default:
                     return 0;
             }
         }
 
         /// <summary>
-        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as a float. The
+        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as the target type. The
         /// value may come back as an int, since the bound properties are ints.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -56,7 +56,7 @@ namespace LorreNor.Model
                 case "m3":
                     return System.Convert.ToInt64(value) * 1000;
                 case "t":
-                    return System.Convert.ToInt64(value) * 1000 / lng_density;
+                    return System.Convert.ChangeType(System.Convert.ToInt64(value) * 1000 / lng_density, targetType);
                 default:
                     return 0;
             }

@@ -20,11 +20,13 @@ namespace LorreNor.Resx
         public StringResource this[string key] => GetString(key);
 
         /// <summary>
-        /// Every call adds a new tracked entry, even for a repeated key, so the list grows with
-        /// each lookup and all entries stay alive.
+        /// A key already tracked gets its entry back, so the list holds one entry per key.
         /// </summary>
         public StringResource GetString(string resourceName)
         {
+            var tracked = this.resources.Find(r => r.Key == resourceName);
+            if (tracked != null)
+                return tracked;
             var stringValue = manager.GetString(resourceName, cultureInfo);
             var stringResource = new StringResource(resourceName, stringValue);
             this.resources.Add(stringResource);
@@ -39,7 +41,7 @@ namespace LorreNor.Resx
         public void SetCultureInfo(System.Globalization.CultureInfo cultureInfo)
         {
             this.cultureInfo = cultureInfo;
-            // A copy is walked, because the bindings that re-read their text add entries.
+            // A copy is walked, in case a binding that re-reads its text adds an entry.
             foreach (var resource in this.resources.ToArray())
             {
                 resource.Value = manager.GetString(resource.Key, cultureInfo);

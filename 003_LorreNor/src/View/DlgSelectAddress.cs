@@ -499,22 +499,22 @@ namespace LorreNor.View
 
                             if (!string.IsNullOrEmpty(words[4]))
                             {
-                                ri.Lat = double.Parse(words[4]);
+                                ri.Lat = double.Parse(words[4], System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (!string.IsNullOrEmpty(words[5]))
                             {
-                                ri.Lng = double.Parse(words[5]);
+                                ri.Lng = double.Parse(words[5], System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (!string.IsNullOrEmpty(words[6]))
                             {
-                                ri.X = double.Parse(words[6]);
+                                ri.X = double.Parse(words[6], System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (!string.IsNullOrEmpty(words[7]))
                             {
-                                ri.Y = double.Parse(words[7]);
+                                ri.Y = double.Parse(words[7], System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (!string.IsNullOrEmpty(words[8]))

@@ -253,11 +253,19 @@ namespace LorreNor.View
             if (GlobalContent.Current.CurrentUser.UserClassID > 2)
             {
                 // Loading runs off the UI thread so the server call does not block construction.
-                // The tree itself is assigned later through BeginInvokeOnMainThread.
+                // The tree itself, a failure's toast and the popup's visibility are set later
+                // through BeginInvokeOnMainThread.
                 Task.Run(async () => {
-                    await this.LoadTreeNodes();
+                    try
+                    {
+                        await this.LoadTreeNodes();
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(() => UserDialogs.Instance.Toast(ex.Message));
+                    }
 
-                    this.IsVisible = true;
+                    Device.BeginInvokeOnMainThread(() => this.IsVisible = true);
                 });
                 
             }
@@ -327,9 +335,12 @@ namespace LorreNor.View
                         }
                     }
 
+                    // Every root is shown under a group of its own, so each root can be selected.
+                    var topGroup = new Adapt.PresentationSamples.Standard.Model.XamlItemGroup();
+                    rootGroupItem.ForEach(topGroup.Children.Add);
                     Device.BeginInvokeOnMainThread(() => {
                         if (rootGroupItem.Count > 0)
-                            mTreeView.RootNodes = ProcessXamlItemGroups(rootGroupItem[0]);
+                            mTreeView.RootNodes = ProcessXamlItemGroups(topGroup);
                         else
                         {
                             UserDialogs.Instance.Toast("用户没有可用节点权限！");

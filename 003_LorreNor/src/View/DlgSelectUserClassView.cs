@@ -128,9 +128,13 @@ namespace LorreNor.View {
             };
 
             // The load runs on a worker thread so building the view does not wait on the server.
-            // Tree changes are later marshalled back to the main thread.
+            // Tree changes, and a failure's toast, are later marshalled back to the main thread.
             Task.Run(async () => {
-                await LoadTreeNodes();
+                try {
+                    await LoadTreeNodes();
+                } catch (Exception ex) {
+                    Device.BeginInvokeOnMainThread(() => UserDialogs.Instance.Toast(ex.Message));
+                }
             });
         }
 
@@ -141,7 +145,7 @@ namespace LorreNor.View {
         /// </summary>
         private void MKeyword_TextChanged(object sender, TextChangedEventArgs e) {
             if (Device.RuntimePlatform == Device.iOS) {
-                string keyword = mKeyword.Text.Trim();
+                string keyword = (mKeyword.Text ?? "").Trim();
                 if (keyword.Equals(oldKeyword, StringComparison.OrdinalIgnoreCase))
                     return;
                 if (string.IsNullOrEmpty(keyword)) {
@@ -152,7 +156,7 @@ namespace LorreNor.View {
         private void MTreeView_SelectedItemChanged(object sender, EventArgs e) {
         }
         private void MKeyword_Completed(object sender, EventArgs e) {
-            string keyword = mKeyword.Text.Trim();
+            string keyword = (mKeyword.Text ?? "").Trim();
             // The keyword is compared case-insensitively with the last one applied, so
             // resubmitting the same filter does not rebuild the tree.
             if (keyword.Equals(oldKeyword, StringComparison.OrdinalIgnoreCase))

@@ -121,11 +121,11 @@ namespace LorreNor.ViewModel
                         var userData = new UserData() { Id = User.id, LoginName = User.loginName, UserName = User.userName, UserClassID = User.userClassID, UserClassPath = User.classTree, Token = response.result.token,MobileNo=User.mobileNo,EmailAddr=User.emailAddr };
                         AbstractContent.Current.SetLoginInfo(loginName, userData);
 
-                        // IsLoggedIn is set only when a LoginSuccess handler is attached, even
-                        // though the login itself has already been recorded.
+                        // IsLoggedIn follows the recorded login, whether or not a LoginSuccess
+                        // handler is attached.
+                        App.IsLoggedIn = true;
                         if (LoginSuccess != null)
                         {
-                            App.IsLoggedIn = true;
                             LoginSuccess();
                         }
                             

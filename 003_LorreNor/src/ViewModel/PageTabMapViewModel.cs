@@ -54,9 +54,9 @@ namespace LorreNor.ViewModel
 
         public void SearchObjectCommand()
         {
-            // Runs off the UI thread, so the property setters in SearchObject fire from a pool
-            // thread.
-            Task.Run(async () =>  await SearchObject());
+            // Runs on the UI thread, so the property setters and the map drawing in SearchObject
+            // fire there.
+            Device.BeginInvokeOnMainThread(async () =>  await SearchObject());
         }
 
         Xamarin.Forms.ImageSource img_ship;

@@ -119,8 +119,8 @@ namespace LorreNor.ViewModel
         int curTotalPageCount = -1;
 
         public async Task LoadNextPage() {
-            // The index is pre-incremented below, so a failed request still advances past that
-            // page.
+            // The index is pre-incremented below; a failed request sets it back, so that page is
+            // asked for again.
             if (curPageIndex >= curTotalPageCount)
             {
                 GlobalHelper.ShowToast(App.ResLoader["app_tanklist_already_lastpage"].Value);
@@ -181,7 +181,7 @@ namespace LorreNor.ViewModel
                     // Extra lists the parent units, nearest first, and the tag's own UUID is the
                     // deepest level. E.g. Extra "B,A" gives level2=UUID, level1=B, level0=A. Four
                     // or more parts leave the condition empty but still add it.
-                    string[] addrs = ti.Extra.Split(',');
+                    string[] addrs = (ti.Extra ?? "").Split(',');
                     if (addrs.Length == 0 || string.IsNullOrEmpty(ti.Extra))
                     {
                         addCond.addrUnitLevel0 = ti.UUID;
@@ -282,6 +282,7 @@ namespace LorreNor.ViewModel
             }
             else
             {
+                this.curPageIndex = pageIndex - 1;
                 GlobalHelper.ShowToast(App.ResLoader.GetCultureInfo().Name == "en" ? resp.message_en : resp.message);
             }
             IsRefreshing = false;

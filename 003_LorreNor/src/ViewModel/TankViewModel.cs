@@ -97,6 +97,9 @@ namespace LorreNor.ViewModel
                 }
                 else//天然气
                 {
+                    // Without a tank model there is no capacity to show.
+                    if (tankModel == null)
+                        return "N/A";
                     // E.g. volume 30000, capacity 50000 prints "30.00/50.00m³(60.00%, ...". A
                     // negative volume skips to the capacity-only text.
                     if (currentVolume != null && currentVolume >= 0)

@@ -215,12 +215,13 @@ namespace LorreNor.View.Tank
                 double lat = 0;
                 double lng = 0;
                 double alt = 0;
-                // Unlike the pin, this centers on the parsed values as they stand, without the
-                // bd2gcj conversion. On a failed parse the center is left where it was.
+                // As for the pin, the parsed values go through the bd2gcj conversion. On a failed
+                // parse the center is left where it was.
                 bool isSuccess = Earth.GetLngLatFromString(vm.GPSLocation, ref lat, ref lng, ref alt);
                 if (isSuccess)
                 {
-                    mapView.Center = new Coordinate(lng, lat);
+                    double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lng, lat);
+                    mapView.Center = new Coordinate(gcj[0], gcj[1]);
                 }
             }
             else
@@ -261,8 +262,8 @@ namespace LorreNor.View.Tank
             var selectedImageAddress = "LorreNor.Images.MapResource.btn_guanxiang_pressed@2x.png";
 
             // The pin and the center both use the converted pair, in the order longitude then
-            // latitude, matching the Coordinate arguments below. If parsing failed, the zeros from
-            // above are converted and the pin is still added, but the center is left alone.
+            // latitude, matching the Coordinate arguments below. If parsing failed, no pin is
+            // added and the center is left alone.
             double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lng2, lat2);
 
             // set map center before adding the pin on iOS only because Android will crash
@@ -270,7 +271,7 @@ namespace LorreNor.View.Tank
                 mapView.Center = new Coordinate(gcj[0], gcj[1]);
 
             // add marker pin to indicate center position
-            mapView.Pins.Add(new Pin()
+            if (isSuccess2) mapView.Pins.Add(new Pin()
             {
                 Title = vm.TankName,
                 Coordinate = new Coordinate(gcj[0], gcj[1]),

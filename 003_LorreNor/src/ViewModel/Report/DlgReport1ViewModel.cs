@@ -122,7 +122,17 @@ namespace LorreNor.ViewModel.Report
                 }
             }
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading(App.ResLoader["app_public_searching"].Value);
-            var result = await GlobalContent.Current.reportClient.getReport1_new(GlobalContent.Current.Token, teamName, liquidMedium, addr, _occurDate);
+            NorvaTra.Query.ResponseMessage<NorvaTra.Query.PageResult<Report1Item>> result = null;
+            // A failed call leaves result null, so the loading dialog still hides and
+            // IsRefreshing is reset below.
+            try
+            {
+                result = await GlobalContent.Current.reportClient.getReport1_new(GlobalContent.Current.Token, teamName, liquidMedium, addr, _occurDate);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("getReport1_new exception: " + ex.ToString());
+            }
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             // On failure, Items keeps the same list that was cleared in place, and no change is
             // raised for Items.

@@ -109,7 +109,17 @@ namespace LorreNor.ViewModel.Report
                 }
             }
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading(App.ResLoader["app_public_searching"].Value);
-            var result = await GlobalContent.Current.reportClient.getReport2_new(GlobalContent.Current.Token, teamName, liquidMedium, addr);
+            NorvaTra.Query.ResponseMessage<NorvaTra.Query.PageResult<Report2Item>> result = null;
+            // A failed call leaves result null, so the loading dialog still hides and
+            // IsRefreshing is reset below.
+            try
+            {
+                result = await GlobalContent.Current.reportClient.getReport2_new(GlobalContent.Current.Token, teamName, liquidMedium, addr);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("getReport2_new exception: " + ex.ToString());
+            }
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             // If the call fails, the cleared list stays bound and no Items change is raised.
             if (result != null && result.IsOk())

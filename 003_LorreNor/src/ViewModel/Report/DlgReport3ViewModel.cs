@@ -144,7 +144,17 @@ namespace LorreNor.ViewModel.Report
                 }
             }
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading(App.ResLoader["app_public_searching"].Value);
-            var result = await GlobalContent.Current.reportClient.getReport3_new(GlobalContent.Current.Token, teamName, liquidMedium, addr,_occurDateBegin,_occurDateEnd);
+            NorvaTra.Query.ResponseMessage<NorvaTra.Query.PageResult<Report3Item>> result = null;
+            // A failed call leaves result null, so the loading dialog still hides and
+            // IsRefreshing is reset below.
+            try
+            {
+                result = await GlobalContent.Current.reportClient.getReport3_new(GlobalContent.Current.Token, teamName, liquidMedium, addr,_occurDateBegin,_occurDateEnd);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("getReport3_new exception: " + ex.ToString());
+            }
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             // On failure, Items still holds the list that was cleared in place, with no change
             // notification.
