@@ -78,6 +78,26 @@ namespace LorreNor.Tests
         }
 
         [Fact]
+        public void ATankWithoutItsModelIsListedWithNoCapacity()
+        {
+            var bare = new DataTank { id = 950, modelID = 999, tankName = "无型号罐", tankNo = "X-1", psnNo = "PX1", userClassID = 21, liquidMediumID = 2, address = new[] { 86, 230000, 230100, 230102 }, currentVolume = 100, liquidLevelState = 10, online = 1 };
+            server.Data.tanks.Add(bare);
+            try
+            {
+                using var run = AppRun.SignedIn(server, "admin", "admin123");
+                var page = OpenList(run);
+                run.Phone.Run(() => page.FindByName<Entry>("txtKeyword").Text = "无型号");
+                Query(run, page);
+                Assert.True(run.Phone.WaitUntil(() => Ids(run, page).SequenceEqual(new[] { 950 })));
+                Assert.Equal("N/A", run.Phone.Run(() => page.FindByName<ListView>("bradavanTanks").ItemsSource.Cast<TankViewModel>().Single().liquidVolume));
+            }
+            finally
+            {
+                server.Data.tanks.Remove(bare);
+            }
+        }
+
+        [Fact]
         public void TagsStopAtTheirLimitAndTheirCrossRemovesThem()
         {
             using var run = AppRun.SignedIn(server, "north", "north123");
@@ -118,6 +138,21 @@ namespace LorreNor.Tests
             run.Phone.Run(() => page.FindByName<MyTagControl>("tagNodes").Children.OfType<Button>().Single().SendClicked());
             run.WaitForToast(run.Phone.Run(() => AppRun.Text("app_public_initializing")));
             Assert.Empty(run.Phone.Run(() => AndroidStartTests.Descendants(page).OfType<DlgSelectUserClassView>().ToList()));
+        }
+
+        [Fact]
+        public void ClassDialogsOfferTheRootUnitAndTakeAnEarlySearch()
+        {
+            using var run = AppRun.SignedIn(server, "north", "north123");
+            OpenList(run);
+            var popup = run.Phone.Run(() => new DlgSelectUserClassPopupView("TankManager"));
+            Assert.True(run.Phone.WaitUntil(() => popup.IsVisible));
+            var roots = run.Phone.Run(() => AndroidStartTests.Descendants(popup).OfType<TreeView>().Single().RootNodes
+                .Select(n => ((Adapt.PresentationSamples.Standard.Model.XamlItemGroup)n.BindingContext).Name).ToArray());
+            Assert.Equal(new[] { "华北区域公司" }, roots);
+
+            // a search submitted before the class dialog's tree has loaded changes nothing
+            run.Phone.Run(() => AndroidStartTests.Descendants(new DlgSelectUserClassView("TankManager")).OfType<MyEntry>().Single().SendCompleted());
         }
 
         [Fact]

@@ -97,9 +97,9 @@ namespace LorreNor.Implement
                     result.message_en = "Response is null";
                     return result;
                 }
-                // Throws, and so lands in the catch, if the reply has a null result or Result
-                // list.
-                foreach(ViewModel.TankViewModel vm in list.result.Result)
+                // An error reply is handed back with the server's code and message; a successful
+                // one throws, and so lands in the catch, if it has a null result or Result list.
+                if (list.IsOk()) foreach(ViewModel.TankViewModel vm in list.result.Result)
                 {
                     if (vm.tankModel != null)
                     {
