@@ -41,8 +41,8 @@ namespace LorreNor.Model
         }
 
         /// <summary>
-        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as the target type. The
-        /// value may come back as an int, since the bound properties are ints.
+        /// Inverse of Convert: 21 in "t" gives 21 * 1000 / 0.42 = 50000, returned as the target
+        /// type. The value may come back as an int, since the bound properties are ints.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
