@@ -42,12 +42,11 @@ namespace LorreNor.ViewModel
         private OxyPlot.Series.LineSeries[] lineLiquidMediums;
         protected BindingList<TagItem> _tags;
         /// <summary>
-        /// The eight line series are created once and reused on every report.
+        /// The eight line series are created afresh for each report's chart.
         /// </summary>
         public PageTabHomeViewModel()
         {
            
-            initLineChart();
           
         }
         public string UserName
