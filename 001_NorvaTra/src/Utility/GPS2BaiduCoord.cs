@@ -10,7 +10,7 @@ namespace NorvaTra.Utility
         /// <summary>
         /// 圆周率
         /// </summary>
-        private static double pi = 3.14159265358979324;
+        private static double pi = Math.PI;
         /// <summary>
         /// 椭球长轴
         /// </summary>
@@ -22,7 +22,7 @@ namespace NorvaTra.Utility
         /// <summary>
         /// xPi
         /// </summary>
-        public const double x_pi = 3.14159265358979324 * 3000.0 / 180.0;
+        public const double x_pi = Math.PI * 3000.0 / 180.0;
         /// <summary>
         ///  WGS84坐标转为百度坐标，输入与输出的单位是角度
         /// </summary>
@@ -33,8 +33,7 @@ namespace NorvaTra.Utility
         {
             // The conversion goes WGS-84 → GCJ-02 → BD-09, and the arrays are ordered [lat, lng].
             double[] s = wgs2gcj(lat, lon);
-            double[] res = gcj2bd(s[0], s[1]);
-            return res;
+            return gcj2bd(s[0], s[1]);
         }
 
         public static void wgs2bd(double lat, double lon,ref double lat_new,ref double lng_new)
@@ -88,7 +87,7 @@ namespace NorvaTra.Utility
         public static double[] wgs2gcj(double lat, double lon)
         {
             // The offset polynomials are centred on 105°E, 35°N. The transform helpers receive the
-            // longitude offset as their first parameter, whatever the parameter names say.
+            // longitude offset as x and the latitude offset as y.
             double dLat = transformLat(lon - 105.0, lat - 35.0);
             double dLon = transformLon(lon - 105.0, lat - 35.0);
             double radLat = lat / 180.0 * pi;
@@ -106,39 +105,37 @@ namespace NorvaTra.Utility
         /// <summary>
         /// 坐标变换
         /// </summary>
-        /// <param name="lat"></param>
-        /// <param name="lon"></param>
+        /// <param name="x">经度偏移</param>
+        /// <param name="y">纬度偏移</param>
         /// <returns></returns>
-        private static double transformLat(double lat, double lon)
+        private static double transformLat(double x, double y)
         {
-            // The first parameter holds the longitude offset and the second the latitude offset.
-            double ret = -100.0 + 2.0 * lat + 3.0 * lon + 0.2 * lon * lon
-            + 0.1 * lat * lon + 0.2 * Math.Sqrt(Math.Abs(lat));
-            ret += (20.0 * Math.Sin(6.0 * lat * pi)
-            + 20.0 * Math.Sin(2.0 * lat * pi)) * 2.0 / 3.0;
-            ret += (20.0 * Math.Sin(lon * pi)
-            + 40.0 * Math.Sin(lon / 3.0 * pi)) * 2.0 / 3.0;
-            ret += (160.0 * Math.Sin(lon / 12.0 * pi)
-            + 320 * Math.Sin(lon * pi / 30.0)) * 2.0 / 3.0;
+            double ret = -100.0 + 2.0 * x + 3.0 * y + 0.2 * y * y
+            + 0.1 * x * y + 0.2 * Math.Sqrt(Math.Abs(x));
+            ret += (20.0 * Math.Sin(6.0 * x * pi)
+            + 20.0 * Math.Sin(2.0 * x * pi)) * 2.0 / 3.0;
+            ret += (20.0 * Math.Sin(y * pi)
+            + 40.0 * Math.Sin(y / 3.0 * pi)) * 2.0 / 3.0;
+            ret += (160.0 * Math.Sin(y / 12.0 * pi)
+            + 320 * Math.Sin(y * pi / 30.0)) * 2.0 / 3.0;
             return ret;
         }
         /// <summary>
         /// 坐标变换
         /// </summary>
-        /// <param name="lat"></param>
-        /// <param name="lon"></param>
+        /// <param name="x">经度偏移</param>
+        /// <param name="y">纬度偏移</param>
         /// <returns></returns>
-        private static double transformLon(double lat, double lon)
+        private static double transformLon(double x, double y)
         {
-            // The same argument order applies as in transformLat.
-            double ret = 300.0 + lat + 2.0 * lon + 0.1 * lat * lat
-            + 0.1 * lat * lon + 0.1 * Math.Sqrt(Math.Abs(lat));
-            ret += (20.0 * Math.Sin(6.0 * lat * pi)
-            + 20.0 * Math.Sin(2.0 * lat * pi)) * 2.0 / 3.0;
-            ret += (20.0 * Math.Sin(lat * pi)
-            + 40.0 * Math.Sin(lat / 3.0 * pi)) * 2.0 / 3.0;
-            ret += (150.0 * Math.Sin(lat / 12.0 * pi)
-            + 300.0 * Math.Sin(lat / 30.0 * pi)) * 2.0 / 3.0;
+            double ret = 300.0 + x + 2.0 * y + 0.1 * x * x
+            + 0.1 * x * y + 0.1 * Math.Sqrt(Math.Abs(x));
+            ret += (20.0 * Math.Sin(6.0 * x * pi)
+            + 20.0 * Math.Sin(2.0 * x * pi)) * 2.0 / 3.0;
+            ret += (20.0 * Math.Sin(x * pi)
+            + 40.0 * Math.Sin(x / 3.0 * pi)) * 2.0 / 3.0;
+            ret += (150.0 * Math.Sin(x / 12.0 * pi)
+            + 300.0 * Math.Sin(x / 30.0 * pi)) * 2.0 / 3.0;
             return ret;
         }
     }
