@@ -22,7 +22,7 @@ namespace NorvaTra
             double temp = H / D;
             // This is a spherical cap as a fraction of the sphere. With D=2 and H=1, temp=0.5,
             // giving π·8·(0.75−0.25)/6 ≈ 2.094, which is half of the full sphere's 4.189.
-            return 3.1415926535897931 * Math.Pow(D, 3.0) * (3.0 * temp * temp - 2.0 * temp * temp * temp) / 6.0;
+            return Math.PI * Math.Pow(D, 3.0) * (3.0 * temp * temp - 2.0 * temp * temp * temp) / 6.0;
         }
         /// <summary>
         /// 计算球形罐总容积

@@ -246,14 +246,6 @@ namespace NorvaTra.Entities
                                 DY = item.Extends.DCDQDY.Value / 100.0f;
                             }
                             DL = item.Extends.DCDLBFB;
-                            VacuumAStatus = item.Extends.VacuumAStatus;
-                            VacuumAMaxUseMonths = item.Extends.VacuumAMaxUseMonths;
-                            VacuumAValue = item.Extends.VacuumAValue;
-                            VacuumARate = item.Extends.VacuumARate;
-                            VacuumBStatus = item.Extends.VacuumBStatus;
-                            VacuumBMaxUseMonths = item.Extends.VacuumBMaxUseMonths;
-                            VacuumBValue = item.Extends.VacuumBValue;
-                            VacuumBRate = item.Extends.VacuumBRate;
                             WD1 = item.Extends.WD1;
                             WD2 = item.Extends.WD2;
                             // No device time is parsed. TimeStamp is always set to MinValue here.

@@ -26,7 +26,7 @@ namespace NorvaTra.Query
             mapDic.Add(key.ToUpper(),new OrderFuncItem()
             {
                 OrderBy = q => q.OrderBy(map),
-                OrderbyDesc = q => q.OrderByDescending(map),
+                OrderByDesc = q => q.OrderByDescending(map),
                 ThenBy = q => q.ThenBy(map),
                 ThenByDesc = q => q.ThenByDescending(map)
             });
@@ -71,7 +71,7 @@ namespace NorvaTra.Query
                 }
                 else
                 {
-                    orderQuery= itemFunc.OrderbyDesc(orderQuery);
+                    orderQuery= itemFunc.OrderByDesc(orderQuery);
                 }
                 return orderQuery;
             }
@@ -88,7 +88,7 @@ namespace NorvaTra.Query
             /// <summary>
             /// 降序
             /// </summary>
-            public Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> OrderbyDesc { get; set; }
+            public Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> OrderByDesc { get; set; }
             /// <summary>
             /// 二级升序
             /// </summary>

@@ -15,8 +15,7 @@ namespace NorvaTra.Entities.MovingObj
         public DateTime? QDZWSJ_Begin { get; set; }
         public DateTime? QDZWSJ_End { get; set; }
         /// <summary>
-        /// A null list and an empty list are different values; the shown code does not make them
-        /// equal.
+        /// A null list and an empty list are different values; nothing here makes them equal.
         /// </summary>
         public List<int> statusValues { get; set; }
         public string keyword { get; set; }
