@@ -127,8 +127,7 @@ namespace Plugin.XControlLib
         {
             // A DELETE is sent as a body-less call through the object Post overload, so it shares
             // the JSON parsing, error handling and retry rules of POST.
-            var task = this.Post<TResult>(null, "DELETE");
-            return await task;
+            return await this.Post<TResult>(null, "DELETE");
         }
 
         public async Task<string> Get()
@@ -158,11 +157,11 @@ namespace Plugin.XControlLib
                     // content is in memory so the read completes at once.
                     string urlqs = content.ReadAsStringAsync().Result;
                     ub.Query = urlqs;
-                    string abc = ub.ToString();
-                    int sloc = abc.IndexOf("?");
+                    string builtUri = ub.ToString();
+                    int sloc = builtUri.IndexOf("?");
                     if (sloc >= 0)
                     {
-                        uri += abc.Substring(sloc);
+                        uri += builtUri.Substring(sloc);
                     }
                 }
                 HttpRequestMessage request = new HttpRequestMessage()
@@ -238,7 +237,6 @@ namespace Plugin.XControlLib
                     if (!string.IsNullOrEmpty(data))
                     {
                         sw.Restart();
-                        int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
                         var o = JToken.Parse(data);
                         var properties = o.Children<JProperty>();
 
@@ -372,14 +370,12 @@ namespace Plugin.XControlLib
         public async Task<TResult> Post<TResult>()
         {
             // A null request goes to the object overload, which sends an empty body.
-            var task1 = this.Post<TResult>(null);
-            return await task1;
+            return await this.Post<TResult>(null);
         }
 
         public async Task<TResult> Post<TResult>(object request)
         {
-            var task1 = this.Post<TResult>(request, "POST");
-            return await task1;
+            return await this.Post<TResult>(request, "POST");
         }
         public async Task<TResult> Post<TResult>(string request, string method)
         {
@@ -394,13 +390,10 @@ namespace Plugin.XControlLib
             {
                 try
                 {
-                    var task1 = this.Post(request, method);
-                    data = await task1;
+                    data = await this.Post(request, method);
                     TResult re = default(TResult);
                     if (!string.IsNullOrEmpty(data))
                     {
-                        int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
-
                         // A top-level array has no properties and is mapped as it is. JToken.Parse
                         // throws on non-JSON text; only WebException is caught, so that exception
                         // reaches the caller.
@@ -432,11 +425,11 @@ namespace Plugin.XControlLib
                                 };
                                 re = JsonConvert.DeserializeObject<TResult>(data, jsonSerializerSettings);
                             }
-                            catch (Exception eee)
+                            catch (Exception ex)
                             {
                                 error = new ErrorResult();
                                 error.code = "-1";
-                                error.msg = eee.Message;
+                                error.msg = ex.Message;
                             }
                         }
                     }
@@ -493,13 +486,10 @@ namespace Plugin.XControlLib
                         json = JsonConvert.SerializeObject(request, timeConverter);
                     }
 
-                    var task1 = this.Post(json, method);
-                    data = await task1;
+                    data = await this.Post(json, method);
                     TResult re = default(TResult);
                     if (!string.IsNullOrEmpty(data))
                     {
-                        int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
-
                         var o = JToken.Parse(data);
                         var properties = o.Children<JProperty>();
                         if (properties.FirstOrDefault(x => x.Name == "code") != null)
@@ -523,11 +513,11 @@ namespace Plugin.XControlLib
                                 };
                                 re = JsonConvert.DeserializeObject<TResult>(data, jsonSerializerSettings);
                             }
-                            catch (Exception eee)
+                            catch (Exception ex)
                             {
                                 error = new ErrorResult();
                                 error.code = "-1";
-                                error.msg = eee.Message;
+                                error.msg = ex.Message;
                             }
                         }
                     }
@@ -564,8 +554,7 @@ namespace Plugin.XControlLib
 
         public async Task<TResult> Put<TResult>()
         {
-            var task1 = Put<TResult>(null);
-            return await task1;
+            return await Put<TResult>(null);
         }
 
         public Task<TResult> Put<TResult>(object request)
@@ -763,8 +752,7 @@ namespace Plugin.XControlLib
                     // After retries run out, the error is returned as JSON text in place of a
                     // reply, so callers see it as if the server had sent it; it is also kept in
                     // the error field.
-                    var errJson = JsonConvert.SerializeObject(error);
-                    return errJson;
+                    return JsonConvert.SerializeObject(error);
                 }
             }
         }
@@ -801,7 +789,6 @@ namespace Plugin.XControlLib
                     TResult re = default(TResult);
                     if (!string.IsNullOrEmpty(data))
                     {
-                        int sessionloc = data.IndexOf("{\"code\":\"401\",\"message\":");
                         var o = JToken.Parse(data);
                         var properties = o.Children<JProperty>();
                         if (properties.FirstOrDefault(x => x.Name == "code") != null)
@@ -826,11 +813,11 @@ namespace Plugin.XControlLib
                                 };
                                 re = JsonConvert.DeserializeObject<TResult>(data, jsonSerializerSettings);
                             }
-                            catch (Exception eee)
+                            catch (Exception ex)
                             {
                                 error = new ErrorResult();
                                 error.code = "-1";
-                                error.msg = eee.Message;
+                                error.msg = ex.Message;
                             }
                         }
                     }
@@ -1006,8 +993,7 @@ namespace Plugin.XControlLib
                         error.code = "-";
                         error.msg = e.Message;
                     }
-                    string json = JsonConvert.SerializeObject(error);
-                    return json;
+                    return JsonConvert.SerializeObject(error);
                 }
             }
         }
@@ -1023,7 +1009,7 @@ namespace Plugin.XControlLib
             }
             else
             {
-                throw new Exception(string.Format("调用API返回内容为空，调用失败！", ""));
+                throw new Exception("调用API返回内容为空，调用失败！");
             }
         }
 
@@ -1108,7 +1094,7 @@ namespace Plugin.XControlLib
                         }
                         else
                         {
-                            throw new Exception(string.Format("调用API返回内容为空，调用失败！", ""));
+                            throw new Exception("调用API返回内容为空，调用失败！");
                         }
                     }
                     else
