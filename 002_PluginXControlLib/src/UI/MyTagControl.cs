@@ -220,7 +220,7 @@ namespace Plugin.XControlLib.UI
 
             // The frame and label sit 8 down, which leaves room for the icon at y 0 to overlap the
             // top-right corner.
-            itemBody.Children.Add(boxFrame, Constraint.Constant(0), Constraint.Constant(8), Constraint.Constant(lbTitleSized.Width + ItemHeightRequest + 10) , 
+            itemBody.Children.Add(boxFrame, Constraint.Constant(0), Constraint.Constant(8), Constraint.Constant(wMaxItem), 
                 Constraint.Constant(this.ItemHeightRequest));
 
             itemBody.Children.Add(labelTitle, Constraint.Constant(this.ItemHeightRequest/2), Constraint.Constant(8), Constraint.Constant(lbTitleSized.Width + 10),
@@ -291,14 +291,12 @@ namespace Plugin.XControlLib.UI
             {
                 var totalChildWidth = 0d;
                 var numRows = 1;
-                int count = 0;
                 if (Bounds.Width > 0)
                 {
                     
                     for (var n = 0; n < Children.Count; n++)
                     {
                         var child = Children[n];
-                        count++;
                         if (child.IsVisible)
                         {
                             // The 10 counts toward the wrap test but is not accumulated. A wrapped

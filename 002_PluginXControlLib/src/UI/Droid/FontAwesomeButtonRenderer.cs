@@ -23,7 +23,6 @@ namespace Plugin.XControlLib.UI.Droid
             ElementChangedEventArgs<Button> e)
         {
             base.OnElementChanged(e);
-            var oldElement = e.OldElement;
         }
     }
 }

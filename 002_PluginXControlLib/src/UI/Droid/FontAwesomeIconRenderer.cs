@@ -21,7 +21,6 @@ namespace Plugin.XControlLib.UI.Droid
         protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
         {
             base.OnElementChanged(e);
-            var oldElement = e.OldElement;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Plugin.XControlLib.UI.Droid
 
 		FontDrawable iconNormal;
 		FontDrawable iconClear;
-		OnDrawableTouchListener touchLister;
+		OnDrawableTouchListener touchListener;
 		/// <summary>
 		/// Starts true so the first non-empty text switches to the clear icon and hooks up the
 		/// touch listener.
@@ -79,9 +79,9 @@ namespace Plugin.XControlLib.UI.Droid
 						Control.SetCompoundDrawablesWithIntrinsicBounds(null, null, iconNormal, null);
 
 					Control.AfterTextChanged += Control_AfterTextChanged;
-					touchLister = new OnDrawableTouchListener();
-					touchLister.iconNormal = iconNormal;
-					touchLister.iconClear = iconClear;
+					touchListener = new OnDrawableTouchListener();
+					touchListener.iconNormal = iconNormal;
+					touchListener.iconClear = iconClear;
 				}
 				catch (Exception e)
 				{
@@ -114,7 +114,7 @@ namespace Plugin.XControlLib.UI.Droid
 				{
 					isTextEmpty = false;
 					Control.SetCompoundDrawablesWithIntrinsicBounds(null, null, iconClear, null);
-					Control.SetOnTouchListener(touchLister);
+					Control.SetOnTouchListener(touchListener);
 				}
 			}
 
