@@ -52,7 +52,7 @@ namespace LorreNor
             protected set;
         }
 
-        public string RemoveVer { get; set; }
+        public string RemoteVer { get; set; }
         public string CurrentVer { get; set; }
 
         public bool CanUpdate { get; set; }

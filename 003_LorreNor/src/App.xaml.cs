@@ -55,7 +55,6 @@ namespace LorreNor
                 ManualResetEvent myEvent = new ManualResetEvent(false);
                 if (!String.IsNullOrEmpty(loginName) && !String.IsNullOrEmpty(password))
                 {
-                    Boolean loginOk = false;
                     LoginViewModel vm = new LoginViewModel
                     {
                         LoginName = loginName,
@@ -63,12 +62,10 @@ namespace LorreNor
                     };
                     vm.LoginSuccess += () =>
                     {
-                        loginOk = true;
                         myEvent.Set();                                                
                     };
                     vm.LoginFailed += () =>
                     {
-                        loginOk = false;
                         myEvent.Set();
                     };
                     vm.DisplayInvalidPrompt += (msg)=>{
@@ -310,7 +307,7 @@ namespace LorreNor
                  {
                     String strRemoteVersion = titem.specialValue1;
                     String strRemoteBuild = titem.specialValue2;
-                    GlobalContent.Current.RemoveVer = strRemoteVersion;
+                    GlobalContent.Current.RemoteVer = strRemoteVersion;
                     GlobalContent.Current.CurrentVer = v;
                     int remoteVersion = GlobalHelper.GetVersionNum(strRemoteVersion);
                     int localVersion = GlobalHelper.GetVersionNum(v);

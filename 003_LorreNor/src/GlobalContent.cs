@@ -35,8 +35,7 @@ namespace LorreNor
             sysClient = new Implement.SysInterfaceImp();
             reportClient = new Implement.ReportInterfaceImp();
             trackClient = new Implement.TrackInterfaceImp();
-            var xcTemp = Xamarin.Forms.DependencyService.Get<Plugin.XControlLib.IXControlLib>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
-            restClient = xcTemp.GetRestClient();
+            restClient = Xamarin.Forms.DependencyService.Get<Plugin.XControlLib.IXControlLib>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance).GetRestClient();
 
             restClient.SetHost(apiUri);
         }

@@ -50,10 +50,10 @@ namespace LorreNor
         public static Plugin.XControlLib.UI.MyEntryNormal CreateItemEntry(int fontSize = 13)
         {
             var entry = new Plugin.XControlLib.UI.MyEntryNormal();
-            entry.HeightRequest = 30;
+            entry.HeightRequest = HeightOfNormalInputer;
             entry.BackgroundColor = EntityBackgroundColor;
             entry.TextColor = EntityForceColor;
-            entry.FontSize = (double)fontSize;
+            entry.FontSize = fontSize;
             entry.HorizontalOptions = LayoutOptions.FillAndExpand;
             entry.Margin = new Thickness(5, 5, 5, 5);
             return entry;
@@ -91,7 +91,7 @@ namespace LorreNor
             var line = new BoxView();
             line.HorizontalOptions = LayoutOptions.FillAndExpand;
             line.HeightRequest = 0.5;
-            line.BackgroundColor = Color.FromHex("#e5e5e5");
+            line.BackgroundColor = SplitLine;
             line.Margin = new Thickness(10, 0, 0, 10);
             return line;
         }

@@ -50,7 +50,7 @@ namespace LorreNor.View
 
         public DlgSelectAddress()
         {
-            CreateCancelOrderDialog();
+            CreateDialog();
         }
 
         
@@ -68,8 +68,8 @@ namespace LorreNor.View
             this.IsVisible = false;
         }
 
-        #region Cancel Order Helper 
-        private void CreateCancelOrderDialog()
+        #region Dialog Helper 
+        private void CreateDialog()
         {
             // 你能够直接把ContentView当成一个界面元素，让它添加到任何一块区域，甚至能够把它直接添加到 Content 界面上。
             // 这实际是将 ContentView 当成一个 AbsoluteLayout，比如使用它来做一些自定义的提示，或者加载动画等等。
@@ -125,7 +125,7 @@ namespace LorreNor.View
             frmBox.Content = slContent;
             // Rows are appended to this collection in display order: title, four dropdown rows,
             // split line, buttons.
-            var childrenSl = (slContent as StackLayout).Children;
+            var childrenSl = slContent.Children;
 
             // 标题项
             StackLayout box = new StackLayout()

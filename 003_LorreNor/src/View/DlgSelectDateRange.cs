@@ -19,7 +19,7 @@ namespace LorreNor.View
 
         public DlgSelectDateRange()
         {
-            CreateCancelOrderDialog();
+            CreateDialog();
         }
 
         public void Show()
@@ -32,7 +32,7 @@ namespace LorreNor.View
             IsVisible = false;
         }
 
-        private void CreateCancelOrderDialog()
+        private void CreateDialog()
         {
             var content = new AbsoluteLayout { HeightRequest = 180, WidthRequest = 300 };
             // The eight-digit hex is ARGB, so the grey backdrop is partly transparent over the
@@ -136,7 +136,7 @@ namespace LorreNor.View
                 Text = App.ResLoader["app_public_ok"].Value,
                 IconString = "\uF058",
                 IconFontFamily = FontAwesomeUtils.GetFontFamily(),
-                IconFontSize = (float)GlobalStyle.ActionButtonIconFontSize,
+                IconFontSize = GlobalStyle.ActionButtonIconFontSize,
                 FontSize = GlobalStyle.OrderCellView_ActionButtonFontSize,
                 IconColor = GlobalStyle.ItemActiveBlueClickable,
                 TextColor = GlobalStyle.ItemActiveBlueClickable,
@@ -150,7 +150,7 @@ namespace LorreNor.View
                 Text = App.ResLoader["app_public_cancel"].Value,
                 IconString = "\uF05E",
                 IconFontFamily = FontAwesomeUtils.GetFontFamily(),
-                IconFontSize = (float)GlobalStyle.ActionButtonIconFontSize,
+                IconFontSize = GlobalStyle.ActionButtonIconFontSize,
                 FontSize = GlobalStyle.OrderCellView_ActionButtonFontSize,
                 IconColor = GlobalStyle.ActonButtonForceColor,
                 TextColor = GlobalStyle.ActonButtonForceColor,

@@ -56,13 +56,12 @@ namespace LorreNor.View
             Padding = new Thickness(10, 0);
             IsVisible = false;
 
-            var tmp = new StackLayout()
+            this.Content = new StackLayout()
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
                 Children = { root },
             };
-            this.Content = tmp;
 
             var boundingBox = new Frame()
             {
@@ -339,14 +338,12 @@ namespace LorreNor.View
                 }
             };
 
-            // The template's lambda uses this local so each expand button binds to the node it was
-            // created for.
-            var node = treeViewNode;
-            node.ExpandButtonTemplate = new DataTemplate(() =>
+            // Each expand button binds to the node it was created for.
+            treeViewNode.ExpandButtonTemplate = new DataTemplate(() =>
             {
                 return new ExpandButtonContent
                 {
-                    BindingContext = node
+                    BindingContext = treeViewNode
                 };
             });
 

@@ -81,7 +81,7 @@ namespace LorreNor.View
             // The leading C0 is the alpha channel, about 75 percent opaque, so the grey overlay
             // partly shows the page behind it.
             this.BackgroundColor = Color.FromHex("#C0808080");
-            this.Padding = new Thickness(0 + 10, 0);
+            this.Padding = new Thickness(10, 0);
             // The page starts hidden and is shown only after the tree has loaded, or through Show.
             this.IsVisible = false;
 
@@ -441,7 +441,7 @@ namespace LorreNor.View
                 label.SetBinding(Label.TextProperty, "Name");
 
                 var node = CreateTreeViewNode(group, label, false);
-                ((StackLayout)node).Spacing = 5;
+                node.Spacing = 5;
                 items.Add(node);
 
                 // Sub-groups are built recursively first. This node's XamlItems are then appended

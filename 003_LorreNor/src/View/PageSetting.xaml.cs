@@ -56,7 +56,7 @@ namespace LorreNor.View
             await App.CheckVersionUpdate();
             // Copies the version fetched by CheckVersionUpdate into the view model so the bound
             // version label refreshes.
-            vm.RemoteVersion = GlobalContent.Current.RemoveVer;
+            vm.RemoteVersion = GlobalContent.Current.RemoteVer;
         }
         /// <summary>
         /// Shared by the quit button; returning without action when the user declines leaves the

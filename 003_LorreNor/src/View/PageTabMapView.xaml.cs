@@ -14,7 +14,6 @@ using LorreNor.Model;
 using LorreNor.ViewModel;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using LorreNor.Resx;
 using Xamarin.Forms.BaiduMaps;
 
 using Plugin.InputKit.Shared;
@@ -149,8 +148,8 @@ namespace LorreNor.View
                 // keeps the map's own limits and only shows the zoom control.
                 if (lastMaxZoomLevel!=0 && lastMinZoomLevel!=0)
                 {
-                    map.MaxZoomLevel = (float)lastMaxZoomLevel;
-                    map.MinZoomLevel = (float)lastMinZoomLevel;
+                    map.MaxZoomLevel = lastMaxZoomLevel;
+                    map.MinZoomLevel = lastMinZoomLevel;
                 }
                 map.ShowZoomControl = true;
             }
@@ -657,18 +656,18 @@ namespace LorreNor.View
         }
         void SearchResultItem_CheckChanged(object sender, EventArgs e)
         {
-            var test = sender as Plugin.InputKit.Shared.Controls.CheckBox;
-            if (test != null)
+            var checkBox = sender as Plugin.InputKit.Shared.Controls.CheckBox;
+            if (checkBox != null)
             {
                 // Unchecking is ignored. If clearing another row's IsSelected also unchecks its
                 // box, that row's CheckChanged returns here, so the loop below does not recurse.
-                if (test.IsChecked == false)
+                if (checkBox.IsChecked == false)
                     return;
 
 
                 // The sender's BindingContext must be a MovingObjectViewModel, because dn is used
                 // without a null check. The loop keeps at most one row checked.
-                var dn = test.BindingContext as MovingObjectViewModel;
+                var dn = checkBox.BindingContext as MovingObjectViewModel;
                 for (int i = 0; i < vm.FindResult.Count; i++)
                 {
                     if (dn != vm.FindResult[i])

@@ -62,7 +62,7 @@ namespace LorreNor.ViewModel
             get {
                 if(String.IsNullOrEmpty(_remoteVersion))
                 {
-                    return GlobalContent.Current.RemoveVer;
+                    return GlobalContent.Current.RemoteVer;
                 }
                 return _remoteVersion;
             }
@@ -70,7 +70,7 @@ namespace LorreNor.ViewModel
             // depend on it.
             set {
                 SetObservableProperty(ref _remoteVersion, value);
-                GlobalContent.Current.RemoveVer = value;
+                GlobalContent.Current.RemoteVer = value;
                 OnPropertyChanged("VersionString");
                 OnPropertyChanged("VersionStringColor");
             }

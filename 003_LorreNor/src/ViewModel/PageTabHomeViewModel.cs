@@ -550,7 +550,7 @@ namespace LorreNor.ViewModel
                     {
                         if (item.date < dtMonthBefore) continue;
                         // Values are divided by 1000 for the chart; for example 52000 plots as 52.
-                        var value1 =(double)( item.value / 1000.0);
+                        var value1 = item.value / 1000.0;
                         if( value1 > maxVolValue)
                         {
                             maxVolValue = value1;

@@ -34,7 +34,7 @@ namespace LorreNor.ViewModel
 						return "N/A";
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 			// Reached for unmatched values and when a resource lookup throws; levelId cannot be

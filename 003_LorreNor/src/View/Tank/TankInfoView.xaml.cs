@@ -128,8 +128,7 @@ namespace LorreNor.View.Tank
                 }
                 catch (System.Exception someErr)
                 {
-                    string xx = string.Concat("异地车辆信息:出现通讯错误: ", someErr.Message.ToString());
-                    Console.WriteLine(xx);
+                    Console.WriteLine(string.Concat("异地车辆信息:出现通讯错误: ", someErr.Message));
                     // A failed poll clears the flag, so polling stops until the page appears
                     // again.
                     doAjaxRunning = false;
@@ -212,15 +211,15 @@ namespace LorreNor.View.Tank
 
                 // make this tank at map center
                 // parse the tank's GPS location
-                double lat = 0;
                 double lng = 0;
-                double alt = 0;
+                double lat = 0;
+                double speed = 0;
                 // As for the pin, the parsed values go through the bd2gcj conversion. On a failed
                 // parse the center is left where it was.
-                bool isSuccess = Earth.GetLngLatFromString(vm.GPSLocation, ref lat, ref lng, ref alt);
+                bool isSuccess = Earth.GetLngLatFromString(vm.GPSLocation, ref lng, ref lat, ref speed);
                 if (isSuccess)
                 {
-                    double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lng, lat);
+                    double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lat, lng);
                     mapView.Center = new Coordinate(gcj[0], gcj[1]);
                 }
             }
@@ -249,11 +248,11 @@ namespace LorreNor.View.Tank
                 return;
 
             // parse the tank's GPS location
-            double lat2 = 0;
-            double lng2 = 0;
-            double alt2 = 0;
-            bool isSuccess2 = Earth.GetLngLatFromString(vm.GPSLocation, ref lat2, ref lng2, ref alt2);
-            if (isSuccess2)
+            double lng = 0;
+            double lat = 0;
+            double speed = 0;
+            bool isSuccess = Earth.GetLngLatFromString(vm.GPSLocation, ref lng, ref lat, ref speed);
+            if (isSuccess)
             {
                 ShowMapLocation = true;
             }
@@ -261,17 +260,17 @@ namespace LorreNor.View.Tank
             var normalImageAddress = "LorreNor.Images.MapResource.btn_guanxiang_normal@2x.png";
             var selectedImageAddress = "LorreNor.Images.MapResource.btn_guanxiang_pressed@2x.png";
 
-            // The pin and the center both use the converted pair, in the order longitude then
-            // latitude, matching the Coordinate arguments below. If parsing failed, no pin is
-            // added and the center is left alone.
-            double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lng2, lat2);
+            // The pin and the center both use the converted pair, latitude then longitude, as the
+            // Coordinate arguments below take them. If parsing failed, no pin is added and the
+            // center is left alone.
+            double[] gcj = NorvaTra.Utility.GPS2BaiduCoord.bd2gcj(lat, lng);
 
             // set map center before adding the pin on iOS only because Android will crash
             if (Device.RuntimePlatform == Device.iOS && ShowMapLocation)
                 mapView.Center = new Coordinate(gcj[0], gcj[1]);
 
             // add marker pin to indicate center position
-            if (isSuccess2) mapView.Pins.Add(new Pin()
+            if (isSuccess) mapView.Pins.Add(new Pin()
             {
                 Title = vm.TankName,
                 Coordinate = new Coordinate(gcj[0], gcj[1]),
