@@ -174,7 +174,7 @@ namespace LorreNor.View {
             // The keyword is upper-cased before it goes to SearchModels. The results become a
             // separate root collection, and rootGroupItem is left unchanged.
             TreeViewEx.SearchModels(rootGroupItem, keyword.ToUpper(), ref result);
-            mTreeView.RootModels = result; ;
+            mTreeView.RootModels = result;
             mTreeView.FirstCreateUIElement();
             oldKeyword = keyword;
         }

@@ -39,8 +39,7 @@ namespace LorreNor.View
             base.OnAppearing();
             // lCacheSize is only ever 0 here, so this always shows "0.00MB"; e.g. 1572864 bytes
             // would show "1.50MB".
-            string spaceInfo = String.Format("{0:N2}MB", lCacheSize / 1024.0 / 1024.0);
-            lblSpaceInfo.Text = spaceInfo;
+            lblSpaceInfo.Text = String.Format("{0:N2}MB", lCacheSize / 1024.0 / 1024.0);
         }
         async void OnTappedChangePassword(object sender, EventArgs e)
         {
@@ -84,12 +83,12 @@ namespace LorreNor.View
 
         }
 
-        private async void Button_Clicked(object sender, EventArgs e)
+        private async void Quit_Clicked(object sender, EventArgs e)
         {
             await btnQuit_Clicked(sender, e);
         }
 
-        private async void Button_Clicked_1(object sender, EventArgs e)
+        private async void SwitchLanguage_Clicked(object sender, EventArgs e)
         {
             bool isOk = await DisplayAlert(App.ResLoader["app_setting_quit_now_title"].Value,
                   App.ResLoader["app_setting_quit_confirm"].Value,

@@ -42,11 +42,11 @@ namespace LorreNor.View
 			string runningJson = CrossSettings.Current.GetValueOrDefault("RunningData", string.Empty);
 			if(!string.IsNullOrEmpty(runningJson))
             {
-				PageTabHomeViewModel townVM = new PageTabHomeViewModel();
-				townVM.SetReportJson(runningJson);
-				if (townVM.Report != null)
+				PageTabHomeViewModel cachedVM = new PageTabHomeViewModel();
+				cachedVM.SetReportJson(runningJson);
+				if (cachedVM.Report != null)
 				{
-					this.BindingContext = townVM;
+					this.BindingContext = cachedVM;
 				}
 			}
 

@@ -115,10 +115,10 @@ namespace LorreNor.ViewModel
                     {
                         loginOk = true;
                         //成功登录
-                        var User = response.result.userInfo;
+                        var user = response.result.userInfo;
                         // The token is stored with the user data so later calls can be made as
                         // this user.
-                        var userData = new UserData() { Id = User.id, LoginName = User.loginName, UserName = User.userName, UserClassID = User.userClassID, UserClassPath = User.classTree, Token = response.result.token,MobileNo=User.mobileNo,EmailAddr=User.emailAddr };
+                        var userData = new UserData() { Id = user.id, LoginName = user.loginName, UserName = user.userName, UserClassID = user.userClassID, UserClassPath = user.classTree, Token = response.result.token,MobileNo=user.mobileNo,EmailAddr=user.emailAddr };
                         AbstractContent.Current.SetLoginInfo(loginName, userData);
 
                         // IsLoggedIn follows the recorded login, whether or not a LoginSuccess
@@ -137,10 +137,10 @@ namespace LorreNor.ViewModel
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 // Exceptions are only logged; loginOk stays false, so LoginFailed still fires.
-                Console.WriteLine(ex2.ToString());
+                Console.WriteLine(ex.ToString());
             }finally
             {
                 // Runs on every exit path, including early returns, so the inputs are never left

@@ -24,14 +24,14 @@ namespace LorreNor.ViewModel
         public Action<string> ShowMessageAction; //显示提示信息
         private string _messageCounter;
         private bool _showMessageCounter;
-        private int _terminanlCount;
+        private int _terminalCount;
         private int _tankboxCount;
         private int _tubeboxCount;
         private int _truckCount;
         private int _virtualboxCount;
         protected IndexReport _report;
-        private OxyPlot.PlotModel _model1;
-        private OxyPlot.PlotModel _model2;
+        private OxyPlot.PlotModel _stackedBarModel;
+        private OxyPlot.PlotModel _stackedBarModel2;
         private long _totalPhysicalVolume;
         private long _totalOverload;
         private long _totalTerminalPhysicalVolume;
@@ -109,11 +109,11 @@ namespace LorreNor.ViewModel
         {
             get
             {
-                return _terminanlCount;
+                return _terminalCount;
             }
             set
             {
-                SetObservableProperty(ref _terminanlCount, value);
+                SetObservableProperty(ref _terminalCount, value);
             }
         }
 
@@ -209,11 +209,11 @@ namespace LorreNor.ViewModel
         {
             get
             {
-                return _model1;
+                return _stackedBarModel;
             }
             set
             {
-                SetObservableProperty(ref _model1, value);
+                SetObservableProperty(ref _stackedBarModel, value);
             }
         }
 
@@ -221,11 +221,11 @@ namespace LorreNor.ViewModel
         {
             get
             {
-                return _model2;
+                return _stackedBarModel2;
             }
             set
             {
-                SetObservableProperty(ref _model2, value);
+                SetObservableProperty(ref _stackedBarModel2, value);
             }
         }
 
@@ -441,8 +441,7 @@ namespace LorreNor.ViewModel
                 if (!response.result.updateTime.HasValue)
                     response.result.updateTime = DateTime.Now;
                 calcReportData(response.result);
-                var json1 = GetReportJson();
-                CrossSettings.Current.AddOrUpdateValue("RunningData", json1);//save runing data
+                CrossSettings.Current.AddOrUpdateValue("RunningData", GetReportJson());//save runing data
             }
             else
             {
@@ -459,8 +458,8 @@ namespace LorreNor.ViewModel
             Stopwatch sw = new Stopwatch();
             sw.Start();
             DateTime dtNow = System.DateTime.Now;
-            double dateEnd = DateTimeAxis.ToDouble(dtNow.AddMonths(-6));
-            double dateBeg =DateTimeAxis.ToDouble(dtNow);
+            double dateBeg = DateTimeAxis.ToDouble(dtNow.AddMonths(-6));
+            double dateEnd = DateTimeAxis.ToDouble(dtNow);
             this.Report = report;
 
             this.TerminalCount = 0;
@@ -484,7 +483,7 @@ namespace LorreNor.ViewModel
                 TitleFontSize = 12d
             };
             model.Axes.Add(new OxyPlot.Axes.LinearAxis { Key = App.ResLoader["app_pagetabhome_cur_volume"].Value, AxislineColor = OxyColor.FromRgb(244, 245, 246), Position = AxisPosition.Left, MajorGridlineStyle = LineStyle.Solid, MinorGridlineStyle = LineStyle.Dot, TickStyle = TickStyle.Outside, IsZoomEnabled = false, IsPanEnabled = false, Minimum = 0, Maximum = 100 });
-            model.Axes.Add(new OxyPlot.Axes.DateTimeAxis { Position = AxisPosition.Bottom, AxislineColor = OxyColor.FromRgb(244, 245, 246), StringFormat = "y/M/d", IsZoomEnabled = false, IsPanEnabled = false, Minimum = dateEnd, Maximum = dateBeg });
+            model.Axes.Add(new OxyPlot.Axes.DateTimeAxis { Position = AxisPosition.Bottom, AxislineColor = OxyColor.FromRgb(244, 245, 246), StringFormat = "y/M/d", IsZoomEnabled = false, IsPanEnabled = false, Minimum = dateBeg, Maximum = dateEnd });
 
             
             if (this.Report.tankList != null && this.Report.tankList.Count > 0)
@@ -550,10 +549,10 @@ namespace LorreNor.ViewModel
                     {
                         if (item.date < dtMonthBefore) continue;
                         // Values are divided by 1000 for the chart; for example 52000 plots as 52.
-                        var value1 = item.value / 1000.0;
-                        if( value1 > maxVolValue)
+                        var volume = item.value / 1000.0;
+                        if( volume > maxVolValue)
                         {
-                            maxVolValue = value1;
+                            maxVolValue = volume;
                         }
                         if(item.date > maxDate)
                         {
@@ -567,7 +566,7 @@ namespace LorreNor.ViewModel
                         {
                             // The series were made afresh above, so a refresh draws only this
                             // report's points.
-                            lineLiquidMediums[index].Points.Add(DateTimeAxis.CreateDataPoint(item.date, item.value / 1000.0));
+                            lineLiquidMediums[index].Points.Add(DateTimeAxis.CreateDataPoint(item.date, volume));
                         }catch(Exception ex)
                         {
                             Console.WriteLine("Add DateTime Axis exception!"+ ex.ToString());

@@ -83,9 +83,7 @@ namespace LorreNor.ViewModel
             this.IsRefreshing = true;
 
             GlobalHelperEx.AddOperation(string.Format("SearchTruckList, classId:{0}, keyword:{1}, type:{2}", GlobalContent.Current.CurrentUser.UserClassID, Keyword, jkzxTypeId));
-            Task<ResponseMessage<PageResult<TruckInstance>>> response =  GlobalContent.Current.tankClient.QueryTruckList(GlobalContent.Current.Token, GlobalContent.Current.CurrentUser.UserClassID, Keyword, jkzxTypeId);
-
-            ResponseMessage<PageResult<TruckInstance>> resp = await response;
+            ResponseMessage<PageResult<TruckInstance>> resp = await GlobalContent.Current.tankClient.QueryTruckList(GlobalContent.Current.Token, GlobalContent.Current.CurrentUser.UserClassID, Keyword, jkzxTypeId);
             this.IsRefreshing = false;
             if (resp.IsOk())
             {

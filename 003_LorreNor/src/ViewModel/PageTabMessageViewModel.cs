@@ -83,13 +83,12 @@ namespace LorreNor.ViewModel
             if (this.FromDate != DateTime.MinValue) fromDate = this.FromDate ;
             if (this.ToDate != DateTime.MinValue) toDate = this.ToDate;
 
-            int PageSize = pageSize ;
-            int PageIndex = pageSize * (pageIndex - 1);
+            int skip = pageSize * (pageIndex - 1);
             if (pageIndex > 1)
             {
                 GlobalHelper.ShowToast(string.Format(App.ResLoader["app_pagetabtanklist_query_page"].Value, pageIndex));
             }
-            var resp = await GlobalContent.Current.userClient.GetWarningItems(GlobalContent.Current.Token, PageSize, PageIndex, this.Keyword, fromDate, toDate, null);
+            var resp = await GlobalContent.Current.userClient.GetWarningItems(GlobalContent.Current.Token, pageSize, skip, this.Keyword, fromDate, toDate, null);
             if (resp.IsOk() && resp.result != null)
             {
                 if (resp.result.Count > 0)

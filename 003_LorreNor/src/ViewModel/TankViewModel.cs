@@ -56,11 +56,11 @@ namespace LorreNor.ViewModel
 				if (!this.liquidLevelState.HasValue) return Color.Red;
 				switch (this.liquidLevelState.Value)
 				{
-					case 0:
+					case (int)LiquidLevel.Unknown:
 						return Color.Red;
-					case 1:
+					case (int)LiquidLevel.Empty:
 						return Color.Blue;
-					case 2:
+					case (int)LiquidLevel.Full:
 						return Color.Green;
 					default:
 						return Color.Black;
@@ -72,7 +72,7 @@ namespace LorreNor.ViewModel
 			get 
 			{
 				if (!currentVolumeUpated.HasValue) return "N/A";
-				return $"{currentVolumeUpated.Value.ToString("yyyy-MM-dd HH:mm:ss")}"; 
+				return currentVolumeUpated.Value.ToString("yyyy-MM-dd HH:mm:ss"); 
 			}
 		}
 		public string liquidVolume
@@ -84,7 +84,7 @@ namespace LorreNor.ViewModel
                 if (currentVolume == null)
                     return "N/A";
 
-                if(tankModel!=null && tankModel.typeID==6)//液化气罐
+                if(tankModel!=null && tankModel.typeID==(int)TankModelType.TubeBox)//液化气罐
                 {
                     // curPressure / 1000 is MPa, as in CurPressureMPa, so the rate is MPa over 20,
                     // capped at 100%. E.g. capacity 50000, pressure 2000: mass 1000.00, rate

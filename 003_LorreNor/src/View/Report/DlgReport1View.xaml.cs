@@ -46,7 +46,7 @@ namespace LorreNor.View.Report
 
         protected override void OnAppearing()
         {
-            GlobalHelperEx.AddOperation(string.Format("DlgReport1View::OnAppearing()"));
+            GlobalHelperEx.AddOperation("DlgReport1View::OnAppearing()");
             base.OnAppearing();
             //display landscape
             Xamarin.Forms.DependencyService.Get<Plugin.XControlLib.Interface.IOrientationService>().Landscape();

@@ -59,7 +59,7 @@ namespace LorreNor.View.Report
 
         protected override void OnAppearing()
         {
-            GlobalHelperEx.AddOperation(String.Format("DlgReport2View::OnAppearing()"));
+            GlobalHelperEx.AddOperation("DlgReport2View::OnAppearing()");
             base.OnAppearing();
 
             #region 界面设置改变

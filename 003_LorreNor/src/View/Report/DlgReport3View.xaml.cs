@@ -19,7 +19,7 @@ namespace LorreNor.View.Report
         {
             InitializeComponent();
             DevExpress.Mobile.DataGrid.Theme.ThemeManager.ThemeName = "Light";
-            vm = new DlgReport3ViewModel(); ;
+            vm = new DlgReport3ViewModel();
             BindingContext = vm;
             ReportFilterDialogs.Attach(mainLayout, tagNodes, tagLiquidMedium, tagAddresses, vm.NodeTagFilter, vm.LiquidMediumTagFilter, vm.AddressTagFilter);
 
@@ -42,13 +42,12 @@ namespace LorreNor.View.Report
                     GlobalHelper.ShowToast(App.ResLoader["app_report3_timediff_more_12month"].Value);
                     return;
                 }
-                var t = begin;
                 // All twelve month columns are re-captioned on every call. Columns past the range
                 // are hidden rather than removed, so the grid always holds fifteen columns.
                 for (int i = 0; i < 12; i++)
                 {
                     var col = gridItems.Columns[timeColCount + i];
-                    var colTime = t.AddMonths(i);
+                    var colTime = begin.AddMonths(i);
                     // Captions use a two-digit year, so Mar 2024 shows as "24.3".
                     col.Caption = $"{colTime.Year-2000}.{colTime.Month}";
                     col.FieldName = $"Value{i}";

@@ -83,10 +83,10 @@ namespace LorreNor.ViewModel.Report
             _items.Clear();
             // The first class tag's UUID replaces the user's class ID. It must be numeric, or
             // Int32.Parse throws.
-            int teamName = GlobalContent.Current.CurrentUser.UserClassID;
+            int classId = GlobalContent.Current.CurrentUser.UserClassID;
             if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
+                classId = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 is sent when no medium tag is chosen.
             int liquidMedium = -1;
@@ -127,7 +127,7 @@ namespace LorreNor.ViewModel.Report
             // IsRefreshing is reset below.
             try
             {
-                result = await GlobalContent.Current.reportClient.getReport1_new(GlobalContent.Current.Token, teamName, liquidMedium, addr, _occurDate);
+                result = await GlobalContent.Current.reportClient.getReport1_new(GlobalContent.Current.Token, classId, liquidMedium, addr, _occurDate);
             }
             catch (Exception ex)
             {

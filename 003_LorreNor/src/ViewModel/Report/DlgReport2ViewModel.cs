@@ -73,10 +73,10 @@ namespace LorreNor.ViewModel.Report
             _items.Clear();
             // The first class tag's UUID replaces the user's class ID. It must be numeric, or
             // Int32.Parse throws.
-            int teamName = GlobalContent.Current.CurrentUser.UserClassID;
+            int classId = GlobalContent.Current.CurrentUser.UserClassID;
             if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
+                classId = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 stands for no medium filter.
             int liquidMedium = -1;
@@ -114,7 +114,7 @@ namespace LorreNor.ViewModel.Report
             // IsRefreshing is reset below.
             try
             {
-                result = await GlobalContent.Current.reportClient.getReport2_new(GlobalContent.Current.Token, teamName, liquidMedium, addr);
+                result = await GlobalContent.Current.reportClient.getReport2_new(GlobalContent.Current.Token, classId, liquidMedium, addr);
             }
             catch (Exception ex)
             {

@@ -109,10 +109,10 @@ namespace LorreNor.ViewModel.Report
            
             // The first class tag's UUID replaces the user's class ID. It must be numeric, or
             // Int32.Parse throws.
-            int teamName = GlobalContent.Current.CurrentUser.UserClassID;
+            int classId = GlobalContent.Current.CurrentUser.UserClassID;
             if (_nodeTagFilter.Count > 0)
             {
-                teamName = Int32.Parse(_nodeTagFilter[0].UUID);
+                classId = Int32.Parse(_nodeTagFilter[0].UUID);
             }
             // -1 means no medium filter.
             int liquidMedium = -1;
@@ -149,7 +149,7 @@ namespace LorreNor.ViewModel.Report
             // IsRefreshing is reset below.
             try
             {
-                result = await GlobalContent.Current.reportClient.getReport3_new(GlobalContent.Current.Token, teamName, liquidMedium, addr,_occurDateBegin,_occurDateEnd);
+                result = await GlobalContent.Current.reportClient.getReport3_new(GlobalContent.Current.Token, classId, liquidMedium, addr,_occurDateBegin,_occurDateEnd);
             }
             catch (Exception ex)
             {
