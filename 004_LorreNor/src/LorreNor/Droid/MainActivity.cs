@@ -176,8 +176,7 @@ namespace LorreNor.Droid
         /// </summary>
         public void OnFailed(string p0, string p1)
         {
-            var s = $"p0: {p0}, p1: {p1}";
-            Toast.MakeText(this, "AliPush init failed!" + s, ToastLength.Long).Show();
+            Toast.MakeText(this, $"AliPush init failed!p0: {p0}, p1: {p1}", ToastLength.Long).Show();
         }
 
         public void OnSuccess(string p0)

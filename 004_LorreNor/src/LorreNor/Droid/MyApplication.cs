@@ -103,10 +103,9 @@ namespace LorreNor.Droid
             // starts at 0 again after the process restarts.
             notificationId++;
 
-            var fmtTitle = title ;
 
             var builder = new Android.Support.V4.App.NotificationCompat.Builder(this, channel_id)
-            .SetContentTitle(fmtTitle)
+            .SetContentTitle(title)
             .SetContentText(message)
             .SetAutoCancel(true)
             // intent
@@ -122,18 +121,16 @@ namespace LorreNor.Droid
 
         PendingIntent GetRunningIntent(int _notificationId)
         {
-            var ctx = this;
             // The launcher intent reopens the app's main entry; NewTask, as the launcher sets it,
             // brings the existing task to the front instead of starting a new one.
-            var intent = ctx.PackageManager
-                .GetLaunchIntentForPackage(ctx.PackageName)
+            var intent = PackageManager
+                .GetLaunchIntentForPackage(PackageName)
                 .SetPackage(null)
                 .SetFlags(ActivityFlags.NewTask);
 
             // Using the notification ID as request code gives every notification its own
             // PendingIntent instead of replacing the last one.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, _notificationId, intent, 0);
-            return pendingIntent;
+            return PendingIntent.GetActivity(this, _notificationId, intent, 0);
         }
 
         public void OnFailed(string p0, string p1)
@@ -146,8 +143,7 @@ namespace LorreNor.Droid
 
         public void OnSuccess(string p0)
         {
-            // The result is unused; success is only logged.
-            string s = string.Format("{0} {1}", callbackName,  p0);
+            // Success is only logged.
             Console.WriteLine("MyApplication call AliPush successfully. Callback Name: {0} p0:  {1}", callbackName, p0);
         }
     }

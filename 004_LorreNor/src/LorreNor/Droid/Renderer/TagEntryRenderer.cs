@@ -24,7 +24,7 @@ namespace LorreNor.Droid.Renderer
         /// </summary>
         public static void Init()
         {
-            var temp = new TagEntryRenderer();
+            new TagEntryRenderer();
         }
 
         public TagEntryRenderer() : base() { }
