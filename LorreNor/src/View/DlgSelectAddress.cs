@@ -529,9 +529,6 @@ namespace LorreNor.View
                             mapAllItem.Add(ri.RegionID, ri);
 
 
-                            XamlItemGroup xamlItemGrp = new XamlItemGroup();
-                            xamlItemGrp.Name = ri.RegionName;
-                            xamlItemGrp.Key = ri.RegionID.ToString();
                         }
                     }
                     catch (Exception ex)
@@ -916,13 +913,13 @@ namespace LorreNor.View
             {
                 var label = new Label { VerticalOptions = LayoutOptions.Center, TextColor = Color.Black };
                 label.SetBinding(Label.TextProperty, new Binding { Path = "Name" });
-                var mwnnode = CreateTreeViewNode(xamlItemGroup, label, false);
-                mwnnode.Spacing = 5.0;
-                nodes.Add(mwnnode);
-                mwnnode.Children = ProcessXamlItemGroups(xamlItemGroup);
+                var groupNode = CreateTreeViewNode(xamlItemGroup, label, false);
+                groupNode.Spacing = 5.0;
+                nodes.Add(groupNode);
+                groupNode.Children = ProcessXamlItemGroups(xamlItemGroup);
                 foreach (var xamlItem in xamlItemGroup.XamlItems)
                 {
-                    CreateXamlItem(mwnnode.Children, xamlItem);
+                    CreateXamlItem(groupNode.Children, xamlItem);
                 }
             }
             return nodes;

@@ -14,8 +14,8 @@ namespace LorreNor.View
         private TreeView mTreeView;
         public Action<DateTime, DateTime> OnOkClicked;
         public Action OnCancelClicked;
-        private DatePicker picker1;
-        private DatePicker picker2;
+        private DatePicker pickerFrom;
+        private DatePicker pickerTo;
 
         public DlgSelectDateRange()
         {
@@ -85,7 +85,7 @@ namespace LorreNor.View
                 }
             });
 
-            this.picker1 = new DatePicker()
+            this.pickerFrom = new DatePicker()
             {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions= LayoutOptions.End,
@@ -95,7 +95,7 @@ namespace LorreNor.View
                 HeightRequest = 40,
             };
 
-            this.picker2 = new DatePicker()
+            this.pickerTo = new DatePicker()
             {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 VerticalOptions = LayoutOptions.End,
@@ -113,7 +113,7 @@ namespace LorreNor.View
                 Children =
                 {
                     new Label(){ Text = App.ResLoader["app_mapview_from"].Value, FontSize = (double)CommonFontSize.FONT_SIZE_13,HorizontalOptions=LayoutOptions.Start, VerticalOptions=LayoutOptions.Center, WidthRequest=60, HorizontalTextAlignment=TextAlignment.Center },
-                    picker1
+                    pickerFrom
                 }
 
             });
@@ -126,7 +126,7 @@ namespace LorreNor.View
                 Children =
                 {
                     new Label(){ Text = App.ResLoader["app_mapview_to"].Value, FontSize = (double)CommonFontSize.FONT_SIZE_13,HorizontalOptions=LayoutOptions.Start, VerticalOptions=LayoutOptions.Center, WidthRequest=60, HorizontalTextAlignment=TextAlignment.Center },
-                    picker2
+                    pickerTo
                 }
                 
             });
@@ -213,8 +213,8 @@ namespace LorreNor.View
                 btnOk.IsEnabled = false;
                 try
                 {
-                    var date1 = picker1.Date;
-                    var date2 = picker2.Date;
+                    var date1 = pickerFrom.Date;
+                    var date2 = pickerTo.Date;
                     if (this.OnOkClicked != null)
                     {
                         // The dialog only hides when OnOkClicked is set; with no handler, pressing
@@ -223,11 +223,11 @@ namespace LorreNor.View
                         OnOkClicked(date1, date2);
                     }
                 }
-                catch (Exception ee)
+                catch (Exception ex)
                 {
                     // Any exception from the caller's handler is written to the console and
                     // swallowed, so the dialog may already be hidden when a failure happens.
-                    System.Console.WriteLine(ee.ToString());
+                    System.Console.WriteLine(ex.ToString());
                 }
                 finally
                 {
@@ -238,17 +238,17 @@ namespace LorreNor.View
 
             // This must run after the pickers are created above, since it writes their Date
             // values.
-            LoadTreeNodes();
+            LoadDefaultDates();
         }
 
-        private void LoadTreeNodes()
+        private void LoadDefaultDates()
         {
             // The default range is the start of yesterday through now: at 14:30 on the 10th, the
             // values are the 9th at 00:00 and the 10th at 14:30.
-            picker1.Date = DateTime.Now.AddDays(-1).Date;
+            pickerFrom.Date = DateTime.Now.AddDays(-1).Date;
             // The end keeps its time of day, unlike the start; if whole days are wanted, callers
             // should strip the time from the second value.
-            picker2.Date = DateTime.Now;
+            pickerTo.Date = DateTime.Now;
         }
 
     }
