@@ -302,21 +302,21 @@ namespace LorreNor
             ResponseMessage<List<ParItemGroup>> rm = await GlobalContent.Current.sysClient.GetParList("APP_VERSION");
             if (rm.IsOk() && rm.result.Count > 0)
             {
-                 var titem = rm.result[0].GetParItemByCode(strCode);
-                 if (null != titem)
+                 var versionItem = rm.result[0].GetParItemByCode(strCode);
+                 if (null != versionItem)
                  {
-                    String strRemoteVersion = titem.specialValue1;
-                    String strRemoteBuild = titem.specialValue2;
+                    String strRemoteVersion = versionItem.specialValue1;
+                    String strRemoteBuild = versionItem.specialValue2;
                     GlobalContent.Current.RemoteVer = strRemoteVersion;
                     GlobalContent.Current.CurrentVer = v;
                     int remoteVersion = GlobalHelper.GetVersionNum(strRemoteVersion);
                     int localVersion = GlobalHelper.GetVersionNum(v);
                     if (remoteVersion > localVersion)
                     {   
-                        ParItem gItem = rm.result[0].GetParItemByCode(strAppUrl);
-                        if (null != gItem)
+                        ParItem urlItem = rm.result[0].GetParItemByCode(strAppUrl);
+                        if (null != urlItem)
                         {
-                            app_url = gItem.innerValue;
+                            app_url = urlItem.innerValue;
                         }
                         GlobalContent.Current.CanUpdate = true;
                         UserDialogs.Instance.Confirm( new ConfirmConfig

@@ -665,18 +665,19 @@ namespace LorreNor.View
                     return;
 
 
-                // The sender's BindingContext must be a MovingObjectViewModel, because dn is used
-                // without a null check. The loop keeps at most one row checked.
-                var dn = checkBox.BindingContext as MovingObjectViewModel;
+                // The sender's BindingContext must be a MovingObjectViewModel, because
+                // selectedObject is used without a null check. The loop keeps at most one row
+                // checked.
+                var selectedObject = checkBox.BindingContext as MovingObjectViewModel;
                 for (int i = 0; i < vm.FindResult.Count; i++)
                 {
-                    if (dn != vm.FindResult[i])
+                    if (selectedObject != vm.FindResult[i])
                         vm.FindResult[i].IsSelected = false;
                 }
                 // Rows without a last fix only get a toast, and the map stays where it is.
-                if (dn.LastLat.HasValue && dn.LastLng.HasValue)
+                if (selectedObject.LastLat.HasValue && selectedObject.LastLng.HasValue)
                 {
-                    map.Center = new Coordinate(dn.LastLat.Value, dn.LastLng.Value);
+                    map.Center = new Coordinate(selectedObject.LastLat.Value, selectedObject.LastLng.Value);
                 }
                 else
                 {
